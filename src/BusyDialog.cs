@@ -1,0 +1,121 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Shows one busy overlay at a time; StartBeingBusy, ShowMessage and the timeout all clear the same
+/// fields.
+/// </summary>
+class BusyDialog : MonoBehaviour
+{
+	// Data
+    public GameObject m_widgetPrefab;
+    GameObject    m_widgetGO;
+    UILabel       m_label;
+    GameObject    m_busyIcon;
+    GameObject    m_successPopup;
+    GameObject    m_busyDialog;
+
+    // Singleton
+    static BusyDialog   g_instance = null;
+
+    //
+    void Awake()
+    {
+        g_instance = this;
+    }
+
+    public void StartBeingBusy(string message)
+    {
+        // Create the widget
+        m_widgetGO            = Object.Instantiate(m_widgetPrefab) as GameObject;
+        m_widgetGO.name       = m_widgetPrefab.name;
+        m_widgetGO.transform.parent    = transform;
+        m_widgetGO.transform.localPosition   = Vector3.zero;
+        m_widgetGO.transform.localScale      = Vector3.one;
+        m_widgetGO.transform.localRotation   = Quaternion.identity;
+
+        // The lookups search from this transform, not from the new widget, so they rely on it
+        // being a child by now.
+        m_label = GameObjectUtils.GetChildComponent<UILabel>(transform, "BusyDialog");
+        m_busyIcon = GameObjectUtils.FindChildGameObject(transform, "Spinner");
+        m_busyDialog = GameObjectUtils.FindChildGameObject(transform, "BusyDialog");
+        m_successPopup = GameObjectUtils.FindChildGameObject(transform, "IAPTransactionSuccess");
+
+        // The success popup starts hidden and is only shown by a successful EndBeingBusy.
+        m_successPopup.SetActiveRecursively(false);
+
+        m_label.text = message;
+
+        // Closes the overlay after 30 seconds if no result arrives.
+        StartCoroutine(CloseAfterTimeout(30));
+    }
+
+    public void EndBeingBusy(string message, bool success)
+    {
+        // An empty or null message closes at once; otherwise the message shows for two seconds.
+        if(!string.IsNullOrEmpty(message))
+        {
+            StartCoroutine(ShowMessage(message, success)); 
+        }
+        else
+        {
+            Object.Destroy(m_widgetGO);
+            m_widgetGO = null;
+            m_label = null;
+            m_busyIcon = null;
+            m_busyDialog = null;
+            m_successPopup= null;            
+        }
+        
+    }
+
+    IEnumerator ShowMessage(string message, bool success)
+    {
+        // The timeout may already have destroyed the widget.
+        if(m_widgetGO == null)
+        {
+            yield break;
+        }
+
+        m_label.text = message;
+        if(success)
+        {
+            m_busyDialog.SetActiveRecursively(false);
+            m_successPopup.SetActiveRecursively(true);
+        }
+
+        yield return new WaitForSeconds(2);
+
+        Object.Destroy(m_widgetGO);
+        m_widgetGO = null;
+        m_label = null;
+        m_busyIcon = null;
+        m_busyDialog = null;
+        m_successPopup= null; 
+        
+        
+    }
+
+    /// <summary>
+    /// The earlier timeout keeps running after a new StartBeingBusy, so it can close a later
+    /// overlay early.
+    /// </summary>
+    IEnumerator CloseAfterTimeout(float timeout)
+    {
+        yield return new WaitForSeconds(timeout);
+        if(m_widgetGO != null)
+        {
+            Object.Destroy(m_widgetGO);
+            m_widgetGO = null;
+            m_label = null;
+            m_busyIcon = null;
+            m_busyDialog = null;
+            m_successPopup= null; 
+        }
+    }
+
+    static public BusyDialog Instance()
+    {
+        return g_instance;
+    }
+}

@@ -1,0 +1,53 @@
+using UnityEngine;
+
+public class PreMissionStoryScreen : MonoBehaviour
+{
+	/// <summary>
+	/// Stops a second start when skip and finish both fire; cleared if loading fails so the player
+	/// can try again.
+	/// </summary>
+	private bool m_starting;
+
+	public void Finished()
+	{
+		StartMission();
+	}
+
+	private void OnSkipClicked()
+	{
+		StartMission();
+	}
+
+	private void StartMission()
+	{
+		if (!m_starting)
+		{
+			m_starting = true;
+			SoldierData soldier = CreateSoldier(40, "M60", "SPAS12");
+			SoldierData soldier2 = CreateSoldier(40, "M4A1", "MiniUzi");
+			Debug.Log(soldier.name + " " + soldier.GetLevel());
+			Debug.Log(soldier2.name + " " + soldier2.GetLevel());
+			CurrentMissionSetup.Instance().AddSoldier(soldier);
+			CurrentMissionSetup.Instance().AddSoldier(soldier2);
+			// Tutorial mode at night in the city, built on the EXTERMINATE mission spec.
+			CurrentMissionSetup.Instance().Init(0, 0, eLocale.CITY, eMode.TUTORIAL, eTimeOfDay.NIGHT, MissionSpecController.Instance().GetSpecForMode(eMode.EXTERMINATE), 1f, null, null);
+			// The tutorial level has all its pickups removed.
+			CurrentMissionSetup.Instance().GetLevelSpec().m_pickups.Clear();
+			if (!FlowController.Instance().LoadMission())
+			{
+				m_starting = false;
+			}
+		}
+	}
+
+	private SoldierData CreateSoldier(int level, string primary, string secondary)
+	{
+		SoldierRoster instance = SoldierRoster.Instance();
+		SoldierData soldierData = instance.CreateNewSoldier(level, -1);
+		soldierData.BuyWeapon("M60");
+		soldierData.BuyWeapon("SPAS12");
+		soldierData.SetWeapon("M60", primary: true);
+		soldierData.SetWeapon("SPAS12", primary: false);
+		return soldierData;
+	}
+}
