@@ -151,6 +151,8 @@ namespace UnityEngine
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+		public static float Asin(float f) { return (float)Math.Asin(f); }
+		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
