@@ -1,0 +1,121 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Owns the dialogs found among its children; each Show... call inits one and shows it. Calls with no
+/// dialog of their own use the yes/no or the character dialog.
+/// </summary>
+public class DialogManager : MonoBehaviour
+{
+	List<GameObject> m_dialogs = new List<GameObject>();
+	YesNoDialog m_yesNoDialog;
+	CharacterDialog m_characterDialog;
+	ContinueCallback m_continueCallback;
+	bool m_continued;
+
+	static DialogManager g_instance = null;
+
+	void Awake()
+	{
+		g_instance = this;
+		m_yesNoDialog = FindDialog<YesNoDialog>();
+		m_characterDialog = FindDialog<CharacterDialog>();
+		CloseAll();
+	}
+
+	public static DialogManager Instance()
+	{
+		return g_instance;
+	}
+
+	T FindDialog<T>() where T : Component
+	{
+		T dialog = GetComponentsInChildren<T>(true)[0];
+		m_dialogs.Add(dialog.gameObject);
+		return dialog;
+	}
+
+	public bool IsShowing()
+	{
+		foreach (GameObject dialog in m_dialogs)
+		{
+			if (dialog.active)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public void CloseAll()
+	{
+		foreach (GameObject dialog in m_dialogs)
+		{
+			dialog.SetActiveRecursively(false);
+		}
+	}
+
+	/// <summary>
+	/// Shown before Init, so a dialog seen for the first time has woken, and parts an earlier Init
+	/// hid come back.
+	/// </summary>
+	void Show(Component dialog)
+	{
+		dialog.gameObject.SetActiveRecursively(true);
+	}
+
+	public void ShowYesNo(string message, string yesLabel, string noLabel, YesNoCallback callback)
+	{
+		Show(m_yesNoDialog);
+		m_yesNoDialog.Init(message, yesLabel, noLabel, -1.0f, callback);
+	}
+
+	public void ShowCharacter(string message, bool tickerText, float autoContinueAfterTime)
+	{
+		Show(m_characterDialog);
+		m_characterDialog.Init(message, tickerText, autoContinueAfterTime, string.Empty, null);
+	}
+
+	public void ShowContinue(string message, ContinueCallback callback)
+	{
+		ShowContinue(message, "Continue", callback);
+	}
+
+	/// <summary>
+	/// The button carries the label and calls back. The dialog hides after calling back, so the
+	/// callback runs on the next frame, where a dialog it shows stays up.
+	/// </summary>
+	public void ShowContinue(string message, string buttonLabel, ContinueCallback callback)
+	{
+		m_continueCallback = callback;
+		Show(m_characterDialog);
+		m_characterDialog.Init(message, false, 0.0f, buttonLabel, callback != null ? new ContinueCallback(OnContinued) : null);
+	}
+
+	void OnContinued()
+	{
+		m_continued = true;
+	}
+
+	void Update()
+	{
+		if (m_continued)
+		{
+			m_continued = false;
+			m_continueCallback();
+		}
+	}
+
+	public void ShowConfirmQuitDialog()
+	{
+		ShowYesNo("Are you sure you want to quit?", "Yes", "No", new YesNoCallback(OnConfirmQuit));
+	}
+
+	void OnConfirmQuit(bool yes)
+	{
+		if (yes)
+		{
+			Application.Quit();
+		}
+	}
+}

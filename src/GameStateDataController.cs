@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// The state of the campaign: whether a stage is being played and whether it is the tutorial.
+/// </summary>
+public class GameStateDataController : MonoBehaviour
+{
+	public bool m_stageInProgress = false;
+	public bool m_tutorial = false;
+
+	static GameStateDataController g_instance = null;
+
+	void Awake()
+	{
+		g_instance = this;
+	}
+
+	public static GameStateDataController Instance()
+	{
+		return g_instance;
+	}
+
+	public bool IsStageInProgress()
+	{
+		return m_stageInProgress;
+	}
+
+	public bool IsTutorial()
+	{
+		return m_tutorial;
+	}
+}
