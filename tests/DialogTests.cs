@@ -2,6 +2,17 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
+// Records the screen messages that reach a widget on a screen.
+class ScreenLog : MonoBehaviour
+{
+	public static List<string> g_log = new List<string>();
+	void OnTransitionAwayFromScreenStarted() { g_log.Add("away " + transform.parent.name); }
+	void OnTransitionAwayFromScreenFinished() { g_log.Add("gone " + transform.parent.name); }
+	void OnTransitionToScreenStarted() { g_log.Add("to " + transform.parent.name); }
+	void OnTransitionToScreenFinished() { g_log.Add("at " + transform.parent.name); }
+	void OnScreenResumed() { g_log.Add("resumed " + transform.parent.name); }
+}
+
 public class DialogTests : SceneTest
 {
 	// A button as NGUI has it: a click sends the function to the dialog.
@@ -218,5 +229,69 @@ public class DialogTests : SceneTest
 		busy.EndBeingBusy(null, false);
 		Frames(1);
 		Assert.Equal(0, busy.transform.childCount);
+	}
+
+	static void Escape()
+	{
+		Engine.PressKey(KeyCode.Escape);
+		Frames(1);
+	}
+
+	[Fact]
+	public void BackClosesDialogsThenTheTutorialThenGoesBackOrAsksToQuit()
+	{
+		DialogManager dialogs = AddDialogManager();
+		GameObject popup = Add("CreditsPopup", Add<GameCurrencyController>("Currency").gameObject);
+		MetaGameTutorialWidget tutorial = Add<MetaGameTutorialWidget>("Tutorial");
+		GameStateDataController state = Add<GameStateDataController>("GameState");
+		Add<TimeData>("Time").SetDoomsdayTime(10f);
+		GameObject front = Add("FrontEnd");
+		foreach (string name in new[] { "MissionScreen", "LeaderboardScreen", "ResearchTreeScreen" })
+		{
+			GameObject screen = Add(name, front);
+			Add<ScreenLog>("Widget", screen);
+			screen.SetActiveRecursively(name == "MissionScreen");
+		}
+		FrontEndStateController screens = front.AddComponent<FrontEndStateController>();
+		Add<BackController>("Back");
+		ScreenLog.g_log.Clear();
+
+		dialogs.ShowCharacter("Hello", false, 0f);
+		Escape();
+		Assert.False(dialogs.IsShowing());
+		Assert.False(popup.active);
+		Assert.True(tutorial.IsShowing());
+		Escape();
+		Assert.False(tutorial.IsShowing());
+
+		// During a stage: quit is asked on the mission screen, the leaderboard keeps the key, and
+		// other screens pop or go to the mission screen.
+		state.m_stageInProgress = true;
+		Escape();
+		Assert.True(dialogs.IsShowing());
+		dialogs.CloseAll();
+		screens.PushScreen("LeaderboardScreen");
+		Escape();
+		Assert.True(screens.IsAtScreen("LeaderboardScreen"));
+		Assert.False(dialogs.IsShowing());
+		screens.TransitionToNewScreen("ResearchTreeScreen");
+		Escape();
+		Assert.True(screens.IsAtScreen("MissionScreen"));
+		Assert.Equal(0, screens.GetStackSize());
+		screens.TransitionToNewScreen("ResearchTreeScreen");
+		Escape();
+		Assert.True(screens.IsAtScreen("MissionScreen"));
+		Assert.False(dialogs.IsShowing());
+		Assert.Equal(new[] { "away MissionScreen", "gone MissionScreen", "to LeaderboardScreen", "at LeaderboardScreen",
+			"away LeaderboardScreen", "gone LeaderboardScreen", "to ResearchTreeScreen", "at ResearchTreeScreen",
+			"away ResearchTreeScreen", "gone ResearchTreeScreen", "resumed MissionScreen" }, ScreenLog.g_log.GetRange(0, 11));
+		Assert.Equal("at MissionScreen", ScreenLog.g_log[ScreenLog.g_log.Count - 1]);
+		Assert.False(GameObjectUtils.FindChildGameObject(front.transform, "ResearchTreeScreen").active);
+
+		state.m_stageInProgress = false;
+		screens.TransitionToNewScreen("ResearchTreeScreen");
+		Escape();
+		Assert.True(dialogs.IsShowing());
+		Assert.True(screens.IsAtScreen("ResearchTreeScreen"));
 	}
 }
