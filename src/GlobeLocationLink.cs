@@ -17,11 +17,18 @@ public class GlobeLocationLink : MonoBehaviour
 		m_locationA.AddLink(this);
 		m_locationB.AddLink(this);
 		m_linePoints = new Vector3[] { m_locationA.GetCoords(), m_locationB.GetCoords() };
+		GlobeInfectionLineRenderer.Instance().AddDirtyLine(this);
+	}
+
+	void OnDestroy()
+	{
+		GlobeInfectionLineRenderer.Instance().RemoveLine(this);
 	}
 
 	public void SetInfectionLevels(float levelA, float levelB)
 	{
 		m_infectionLevelA = levelA;
 		m_infectionLevelB = levelB;
+		GlobeInfectionLineRenderer.Instance().AddDirtyLine(this);
 	}
 }

@@ -68,6 +68,14 @@ public class HelicopterData : MonoBehaviour
 		return m_maxFirepower;
 	}
 
+	/// <summary>
+	/// The maximum, for the share of its seats the squad on board fills.
+	/// </summary>
+	public float GetFirepower()
+	{
+		return m_maxFirepower * SoldierRoster.Instance().GetNumSoldiersOnHelicopter(m_id) / m_capacity;
+	}
+
 	public bool IsAtLocation()
 	{
 		return m_locationID != -1 && m_currentCoords == GlobeDataController.Instance().GetLocationData(m_locationID).GetCoords();

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -97,5 +98,50 @@ public class GlobeTests : SceneTest
 		Assert.Equal(0, renderer.transform.childCount);
 		Object.Destroy(renderer.gameObject);
 		Frames(1);
+	}
+
+	static GlobeLocationLink Link(GlobeLocationData a, GlobeLocationData b, float levelA)
+	{
+		GlobeLocationLink link = Add<GlobeLocationLink>(a.name + "-" + b.name);
+		link.m_locationA = a;
+		link.m_locationB = b;
+		link.SetInfectionLevels(levelA, 0f);
+		return link;
+	}
+
+	[Fact]
+	public void InfectionLinesFollowTheGlobeAndDieAwayFromAZomPod()
+	{
+		GameObject lines = Add("InfectionLines");
+		MeshFilter[] meshes = new MeshFilter[3];
+		string[] names = { "Uninfected", "Infected", "Dying" };
+		for (int i = 0; i < 3; i++)
+		{
+			meshes[i] = Add<MeshFilter>(names[i], lines);
+			meshes[i].gameObject.AddComponent<MeshRenderer>();
+		}
+		lines.AddComponent<GlobeInfectionLineRenderer>();
+		GlobeLocationData[] cities = Locations("Pod", "Clean", "Cut");
+		cities[0].m_hasZomPod = true;
+		cities[0].m_infectionLevel = 1f;
+		cities[2].m_infectionLevel = 1f;
+		Link(cities[0], cities[1], 0.5f);
+		GlobeLocationLink cut = Link(cities[2], cities[1], 0.25f);
+
+		Frames(1);
+		// Quads of 4 vertices: 4 for each whole route of ~1118 (halved to under 200), 3 for half of one, 2 for a quarter.
+		Assert.Equal(32, meshes[0].mesh.triangles.Max() + 1);
+		Assert.Equal(12, meshes[1].mesh.triangles.Max() + 1);
+		Assert.Equal(8, meshes[2].mesh.triangles.Max() + 1);
+		Vector3[] verts = meshes[0].mesh.vertices;
+		Assert.Equal(2160f, ((verts[0] + verts[1]) * 0.5f).magnitude, 1);
+		Assert.Equal(2160f * 1.001f, ((verts[4] + verts[5]) * 0.5f).magnitude, 1);
+		Assert.True(meshes[2].renderer.enabled);
+
+		cities[2].m_hasZomPod = true;
+		cut.SetInfectionLevels(0.25f, 0f);
+		Frames(1);
+		Assert.Equal(20, meshes[1].mesh.triangles.Max() + 1);
+		Assert.False(meshes[2].renderer.enabled);
 	}
 }
