@@ -5,7 +5,8 @@
 //   POST payments  {"type":"android_market","data":{"content":s,"signature":s},"currency":s,
 //                   "amount":n,"cost_currency":s,"cost":n}
 //                  -> 200 {"verified":bool}; false unless a test set R2Server.VerifyPayments and
-//                  content and signature are both there. 400 {"error":s} on a bad body.
+//                  content and signature are both there. 400 {"error":s} on a bad body (data,
+//                  cost or cost_currency missing).
 //   POST players   {"name":s} -> 200 {"token":s,"name":s}: registers a player, new token each time.
 //   GET  players/TOKEN/regions -> 200 {"regions":[regionId,...]}: regions where the player has a score.
 //   GET  players/TOKEN/inventory -> 200 {"balances":{item:number,...}}
@@ -248,10 +249,10 @@ public class R2Server
 	static object Payment(Hashtable body, ref int status)
 	{
 		Hashtable data = body != null ? body["data"] as Hashtable : null;
-		if (data == null)
+		if (data == null || !(body["cost"] is double) || !(body["cost_currency"] is string))
 		{
 			status = 400;
-			return Error("data needed");
+			return Error("data, cost and cost_currency needed");
 		}
 		bool signed = !string.IsNullOrEmpty(data["content"] as string) && !string.IsNullOrEmpty(data["signature"] as string);
 		return Table("verified", VerifyPayments && signed);

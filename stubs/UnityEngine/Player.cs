@@ -39,11 +39,19 @@ namespace UnityEngine
 
 	public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }
 
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
 		public static bool isPlaying { get { return true; } }
+
+		/// <summary>False when the package was changed after it was built; the host may set it.</summary>
+		public static bool genuine { get; set; } = true;
+
+		/// <summary>The phone's network; the host may set it.</summary>
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		/// <summary>A folder the host chooses (Engine.Reset).</summary>
 		public static string persistentDataPath { get; internal set; } = Path.GetTempPath();
@@ -76,6 +84,12 @@ namespace UnityEngine
 		public static int graphicsMemorySize { get; set; } = 256;
 		public static int processorCount { get; set; } = 2;
 		public static int systemMemorySize { get; set; } = 1024;
+	}
+
+	public static class QualitySettings
+	{
+		/// <summary>0 draws textures at full size, 1 at half, 2 at a quarter.</summary>
+		public static int masterTextureLimit { get; set; }
 	}
 
 	/// <summary>Key/value pairs kept in a file under Application.persistentDataPath.</summary>
