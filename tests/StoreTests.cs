@@ -56,4 +56,19 @@ public class StoreTests : SceneTest
 		Assert.Equal(new[] { false, false, true }, results);
 		Assert.False(payments.IsBusy());
 	}
+
+	[Fact]
+	public void TextureCompressionFollowsTheExtensionsThePhoneReports()
+	{
+		AndroidJavaClass.SetStatic("android.opengl.GLES20", "GL_EXTENSIONS", 0x1F03);
+		Func<string, GLExtManager.eTexCompression> phone = extensions =>
+		{
+			AndroidJavaClass.SetCall("android.opengl.GLES20", "glGetString", args => (int)args[0] == 0x1F03 ? extensions : null);
+			return Add<GLExtManager>("GLExt").GetTextureCompression();
+		};
+		Assert.Equal(GLExtManager.eTexCompression.PVR, phone("GL_OES_rgb8 GL_AMD_compressed_ATC_texture GL_IMG_texture_compression_pvrtc"));
+		Assert.Equal(GLExtManager.eTexCompression.ATC, phone("GL_ATI_texture_compression_atitc GL_AMD_compressed_3DC_texture"));
+		Assert.Equal(GLExtManager.eTexCompression.DXT, phone("GL_AMD_compressed_3DC_texture"));
+		Assert.Equal(GLExtManager.eTexCompression.DXT, phone(null));
+	}
 }
