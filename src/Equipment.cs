@@ -51,14 +51,18 @@ public class Equipment : MonoBehaviour
 	
 	void OnSaveProfile(SaveProfileUtil profile)
 	{        
+		profile.PushPath(name);
 		profile.SerialiseValue("m_level", ref m_level);
         profile.SerialiseValue("m_expiryDate", ref m_expiryDate);
+		profile.PopPath();
     }
 	
 	void OnLoadProfile(LoadProfileUtil profile)
 	{
+		profile.PushPath(name);
 		profile.SerialiseValue("m_level", ref m_level);
         profile.SerialiseValue("m_expiryDate", ref m_expiryDate);
+		profile.PopPath();
     }
 
 	void OnSaveTweaks(SaveProfileUtil profile)

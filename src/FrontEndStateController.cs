@@ -10,6 +10,8 @@ public class FrontEndStateController : MonoBehaviour
 	GameObject m_currentScreen;
 	Stack<string> m_screenStack = new Stack<string>();
 	int m_selectedLocation = -1;
+	Equipment m_selectedEquipment;
+	SoldierData m_selectedSoldier;
 
 	static FrontEndStateController g_instance = null;
 
@@ -87,5 +89,25 @@ public class FrontEndStateController : MonoBehaviour
 	public void SetSelectedLocation(int locationID)
 	{
 		m_selectedLocation = locationID;
+	}
+
+	public Equipment GetSelectedEquipment()
+	{
+		return m_selectedEquipment;
+	}
+
+	public void SetSelectedEquipment(Equipment equipment)
+	{
+		m_selectedEquipment = equipment;
+	}
+
+	public SoldierData GetSelectedSoldier()
+	{
+		return m_selectedSoldier;
+	}
+
+	public void SetSelectedSoldier(SoldierData soldier)
+	{
+		m_selectedSoldier = soldier;
 	}
 }

@@ -7,6 +7,7 @@ public class GameStateDataController : MonoBehaviour
 {
 	public bool m_stageInProgress = false;
 	public bool m_tutorial = false;
+	public int m_currentStageIndex = 0;
 
 	static GameStateDataController g_instance = null;
 
@@ -28,5 +29,10 @@ public class GameStateDataController : MonoBehaviour
 	public bool IsTutorial()
 	{
 		return m_tutorial;
+	}
+
+	public int GetCurrentStageIndex()
+	{
+		return m_currentStageIndex;
 	}
 }

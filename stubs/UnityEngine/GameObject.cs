@@ -66,11 +66,12 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Children first, as Unity 3 does: a parent's Awake and OnEnable find its children active.</summary>
 		public void SetActiveRecursively(bool state)
 		{
-			active = state;
 			foreach (Transform child in m_transform.Children())
 				child.gameObject.SetActiveRecursively(state);
+			active = state;
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
