@@ -174,6 +174,7 @@ public class EquipmentResearchTests : SceneTest
 	public void EquipmentIsOwnedLevelsUpExpiresAndComesBackByNameWithProfileAndTweaks()
 	{
 		AddWorld();
+		m_m16.gameObject.AddComponent<ShareResearch>().m_targets = new[] { m_littlebird.gameObject };
 		ProfileManager profile = Add<ProfileManager>("Profile");
 		Frames(1);
 		Assert.True(m_database.IsOwned("M4"));
@@ -187,8 +188,8 @@ public class EquipmentResearchTests : SceneTest
 		Assert.Equal(0, m_m16.GetLevel());
 		Assert.True(m_m16.IsUnlocked());
 		Assert.True(m_database.IsOwned("M16"));
+		Assert.True(m_database.IsOwned("Littlebird"));
 
-		m_database.MakeOwned(m_littlebird);
 		m_littlebird.SetExpiration(1f);
 		Assert.True(m_database.IsOwned("Littlebird"));
 		m_littlebird.SetExpiration(-0.01f);
