@@ -1,12 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// The state of the campaign: whether a stage is being played and whether it is the tutorial.
+/// The state of the campaign: whether a stage is being played and whether it is the tutorial,
+/// which stage is played and how far the stages are unlocked.
 /// </summary>
 public class GameStateDataController : MonoBehaviour
 {
 	public bool m_stageInProgress = false;
 	public bool m_tutorial = false;
+	public int m_currentStageIndex = 0;
+	public int m_unlockedStageIndex = 0;
 
 	static GameStateDataController g_instance = null;
 
@@ -28,5 +31,20 @@ public class GameStateDataController : MonoBehaviour
 	public bool IsTutorial()
 	{
 		return m_tutorial;
+	}
+
+	public int GetCurrentStageIndex()
+	{
+		return m_currentStageIndex;
+	}
+
+	public int GetUnlockedStageIndex()
+	{
+		return m_unlockedStageIndex;
+	}
+
+	void OnStartMetaGameTutorial()
+	{
+		m_tutorial = true;
 	}
 }

@@ -14,6 +14,8 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Object> s_resources = new Dictionary<string, Object>();
 		internal static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_keysQueued = new HashSet<KeyCode>();
+		static readonly Dictionary<string, Action> s_levels = new Dictionary<string, Action>();
+		internal static string s_levelToLoad;
 
 		/// <summary>Set by Application.Quit: the host's loop ends.</summary>
 		public static bool QuitRequested { get; internal set; }
@@ -27,7 +29,11 @@ namespace UnityEngine
 			s_resources.Clear();
 			s_keysDown.Clear();
 			s_keysQueued.Clear();
+			s_levels.Clear();
+			s_levelToLoad = null;
+			Application.loadedLevelName = "";
 			QuitRequested = false;
+			Input.location = new LocationService();
 			Time.Reset();
 			Application.persistentDataPath = persistentDataPath;
 			PlayerPrefs.Reload();
@@ -42,6 +48,9 @@ namespace UnityEngine
 		}
 
 		public static void RegisterResource(string path, Object asset) { s_resources[path] = asset; }
+
+		/// <summary>Builds the level's objects when Application.LoadLevel loads it.</summary>
+		public static void RegisterLevel(string name, Action build) { s_levels[name] = build; }
 
 		/// <summary>The key is down during the next frame.</summary>
 		public static void PressKey(KeyCode key) { s_keysQueued.Add(key); }
@@ -71,6 +80,21 @@ namespace UnityEngine
 					c.EngineUpdate();
 			RunCoroutines();
 			DestroyDue();
+			if (s_levelToLoad != null)
+				LoadLevel();
+		}
+
+		static void LoadLevel()
+		{
+			string name = s_levelToLoad;
+			s_levelToLoad = null;
+			foreach (GameObject go in SceneObjects())
+				if (go.transform.parent == null && !go.m_keepOnLoad)
+					DestroyNow(go);
+			Application.loadedLevelName = name;
+			if (s_levels.TryGetValue(name, out Action build))
+				build();
+			SendToAll("OnLevelWasLoaded", null);
 		}
 
 		public static void Step(float dt, int frames)

@@ -11,6 +11,7 @@ namespace UnityEngine
 		internal readonly List<Component> m_components = new List<Component>();
 		internal bool m_active = true;
 		internal bool m_isAsset;
+		internal bool m_keepOnLoad;
 		Transform m_transform;
 
 		public GameObject() : this("New Game Object") { }
@@ -214,8 +215,13 @@ namespace UnityEngine
 			GameObject root = (GameObject)map[original];
 			root.m_transform.position = original.m_transform.position;
 			root.m_transform.rotation = original.m_transform.rotation;
+			// All are active or not before any wakes, so an Awake finds the children as they are.
 			foreach (GameObject src in originals)
-				((GameObject)map[src]).active = src.m_active;
+				((GameObject)map[src]).m_active = src.m_active;
+			foreach (GameObject src in originals)
+				foreach (Component c in ((GameObject)map[src]).m_components.ToArray())
+					if (c is Behaviour b && c.m_gameObject.Live)
+						b.Wake();
 			return wanted == null ? root : map[wanted];
 		}
 

@@ -83,7 +83,14 @@ namespace UnityEngine
 			return (Object[])result;
 		}
 
-		public static void DontDestroyOnLoad(Object obj) { }
+		/// <summary>The object (with its hierarchy) stays when a level loads.</summary>
+		public static void DontDestroyOnLoad(Object obj)
+		{
+			if (obj is GameObject go)
+				go.m_keepOnLoad = true;
+			else if (obj is Component c)
+				c.gameObject.m_keepOnLoad = true;
+		}
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

@@ -35,6 +35,49 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static bool GetKeyDown(KeyCode key) { return Engine.s_keysDown.Contains(key); }
+
+		public static LocationService location { get; internal set; } = new LocationService();
+	}
+
+	public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }
+
+	public struct LocationInfo
+	{
+		public float latitude;
+		public float longitude;
+	}
+
+	/// <summary>The phone's GPS: a search begun with Start answers on the next frame, Running with the fix the host set with SetFix, or Failed when it set none.</summary>
+	public class LocationService
+	{
+		bool m_hasFix;
+		LocationInfo m_fix;
+		int m_startFrame = -1;
+
+		/// <summary>The host's part: the fix the next searches find (found false: GPS off or no signal).</summary>
+		public void SetFix(bool found, float latitude, float longitude)
+		{
+			m_hasFix = found;
+			m_fix = new LocationInfo { latitude = latitude, longitude = longitude };
+		}
+
+		public void Start() { m_startFrame = Time.frameCount; }
+
+		public void Stop() { m_startFrame = -1; }
+
+		public LocationServiceStatus status
+		{
+			get
+			{
+				if (m_startFrame < 0)
+					return LocationServiceStatus.Stopped;
+				if (Time.frameCount <= m_startFrame)
+					return LocationServiceStatus.Initializing;
+				return m_hasFix ? LocationServiceStatus.Running : LocationServiceStatus.Failed;
+			}
+		}
+
+		public LocationInfo lastData { get { return status == LocationServiceStatus.Running ? m_fix : new LocationInfo(); } }
 	}
 
 	public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }
@@ -52,6 +95,12 @@ namespace UnityEngine
 
 		/// <summary>The phone's network; the host may set it.</summary>
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+		/// <summary>The level loaded last.</summary>
+		public static string loadedLevelName { get; internal set; } = "";
+
+		/// <summary>At the end of the frame the scene empties but for the objects kept with DontDestroyOnLoad, the host builds the level (Engine.RegisterLevel), and every object is sent OnLevelWasLoaded.</summary>
+		public static void LoadLevel(string name) { Engine.s_levelToLoad = name; }
 
 		/// <summary>A folder the host chooses (Engine.Reset).</summary>
 		public static string persistentDataPath { get; internal set; } = Path.GetTempPath();
@@ -129,10 +178,21 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Assets the host registered by path (Engine.RegisterResource).</summary>
+	/// <summary>Assets the host registered by path (Engine.RegisterResource), else the text files the game ships under Resources/ (embedded in its assembly as "Resources/path").</summary>
 	public static class Resources
 	{
-		public static Object Load(string path) { return Engine.s_resources.TryGetValue(path, out Object o) ? o : null; }
+		public static Object Load(string path)
+		{
+			if (Engine.s_resources.TryGetValue(path, out Object o))
+				return o;
+			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				using (Stream s = a.IsDynamic ? null : a.GetManifestResourceStream("Resources/" + path))
+					if (s != null)
+						return new TextAsset(new StreamReader(s).ReadToEnd());
+			}
+			return null;
+		}
 
 		public static Object Load(string path, Type type)
 		{
