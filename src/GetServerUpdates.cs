@@ -175,6 +175,11 @@ public class GetServerUpdates : MonoBehaviour {
 	{
 		g_instance = this;
 	}
+
+	void Start()
+	{
+		PingServer();
+	}
 	#endregion
 
 	#region Static Methods

@@ -55,11 +55,12 @@ public class PlayerData15 : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Credits bought from the store, logged with the product.
+	/// Credits bought from the store, logged with the product and added to the server's inventory.
 	/// </summary>
 	public void AwardIAPCredits(int credits, System.Enum product)
 	{
 		m_credits += credits;
+		PlayerInventory.Instance().ItemPurchased(PlayerInventory.TOKEN_CREDITS, credits, (Purchases.eProduct)product);
 		Dictionary<string, string> paramsDict = AnalyticsTracker.Instance().GetParamsDictionary();
 		paramsDict.Add("Product", product.ToString());
 		paramsDict.Add("Credits", credits.ToString());

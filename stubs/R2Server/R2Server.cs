@@ -23,6 +23,7 @@
 //   POST leaderboards/REGION {"token":s,"score":n[,"lng":n,"lat":n]} -> 200 the leaderboard as
 //                  above with "player" the submitter. A player keeps their best score per region.
 //   GET or POST updates -> 200 the oldest grant queued by QueueUpdate (handed out once), else {}.
+//                  The body (the device's report) is kept for LastReport.
 // Unknown routes answer 404 {"error":s}. Tokens need not be registered for inventory or scores.
 using System;
 using System.Collections;
@@ -45,6 +46,7 @@ public class R2Server
 	static Dictionary<string, Dictionary<string, double>> g_balances = new Dictionary<string, Dictionary<string, double>>();
 	static Dictionary<string, Dictionary<string, Hashtable>> g_scores = new Dictionary<string, Dictionary<string, Hashtable>>();
 	static Queue<Hashtable> g_updates = new Queue<Hashtable>();
+	static Hashtable g_lastReport = null;
 
 	/// <summary>Starts on a free loopback port (once) and returns the base URL, ending in '/'.</summary>
 	public static string Start()
@@ -96,6 +98,7 @@ public class R2Server
 			g_balances.Clear();
 			g_scores.Clear();
 			g_updates.Clear();
+			g_lastReport = null;
 		}
 	}
 
@@ -121,6 +124,15 @@ public class R2Server
 		lock (g_lock)
 		{
 			g_updates.Enqueue(grant);
+		}
+	}
+
+	/// <summary>The body of the last updates request, null before one.</summary>
+	public static Hashtable LastReport()
+	{
+		lock (g_lock)
+		{
+			return g_lastReport;
 		}
 	}
 
@@ -240,6 +252,7 @@ public class R2Server
 		}
 		if (route == "updates" && parts.Length == 1)
 		{
+			g_lastReport = body;
 			return g_updates.Count > 0 ? g_updates.Dequeue() : new Hashtable();
 		}
 		status = 404;
