@@ -106,6 +106,50 @@ public class DialogManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The contract's brief; with a callback it asks whether to take it on.
+	/// </summary>
+	public void ShowSideMissionBrief(GlobeLocationData location, YesNoCallback callback)
+	{
+		GlobeSideMissionData mission = GlobeSideMissionDataController.Instance().GetMissionSpec(location.GetSideMissionID());
+		string message = "Contract in " + location.GetLocationName() + ". " + mission.GetDescription() + "\nTime left: " + NGUIUtils.GetNiceTime(mission.GetRemainingTime(), "00:00:00");
+		if (callback != null)
+		{
+			ShowYesNo(message, "Accept", "Cancel", callback);
+		}
+		else
+		{
+			ShowCharacter(message, true, 0.0f);
+		}
+	}
+
+	public void ShowProtectionMissionDetails(GlobeLocationData location)
+	{
+		string time = NGUIUtils.GetNiceTimeHoursMinutes(location.GetProtectionMissionTime(), "00:00");
+		if (location.IsPaydayReady())
+		{
+			ShowCharacter("Strategic Location " + location.GetLocationName() + " has funds to collect.", true, 0.0f);
+		}
+		else if (location.IsInfected())
+		{
+			ShowCharacter("Strategic Location " + location.GetLocationName() + ". Clear the infection, then keep it clean for " + time + " hours.", true, 0.0f);
+		}
+		else
+		{
+			ShowCharacter("Strategic Location " + location.GetLocationName() + ". Keep it uninfected for " + time + " hours.", true, 0.0f);
+		}
+	}
+
+	public void ShowGroundReport(GlobeLocationData location)
+	{
+		string message = "Ground report from " + location.GetLocationName() + ": " + string.Format("{0:0}% of the people alive, infection {1:0}%.", location.GetCurrentPopulation() * 100.0f, location.GetInfectionLevel() * 100.0f);
+		if (location.IsOutbreakWaiting())
+		{
+			message += " Our sources warn of a potential Outbreak.";
+		}
+		ShowCharacter(message, true, 0.0f);
+	}
+
 	public void ShowConfirmQuitDialog()
 	{
 		ShowYesNo("Are you sure you want to quit?", "Yes", "No", new YesNoCallback(OnConfirmQuit));
