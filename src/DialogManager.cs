@@ -106,6 +106,22 @@ public class DialogManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Offers to fill the time acceleration bar; it is filled once the zomberries are paid.
+	/// </summary>
+	public void ShowFillSpeedUp()
+	{
+		ShowYesNo("Fill the time acceleration bar for " + ZomberryParams.Instance().m_fillAccelerationBarCost + " Zomberries?", "Yes", "No", new YesNoCallback(OnConfirmFillSpeedUp));
+	}
+
+	void OnConfirmFillSpeedUp(bool yes)
+	{
+		if (yes && GameCurrencyController.Instance().SpendZomberries(ZomberryParams.Instance().m_fillAccelerationBarCost, "Fill Acceleration Bar"))
+		{
+			TimeData.Instance().FillAccelerationBar();
+		}
+	}
+
 	public void ShowConfirmQuitDialog()
 	{
 		ShowYesNo("Are you sure you want to quit?", "Yes", "No", new YesNoCallback(OnConfirmQuit));

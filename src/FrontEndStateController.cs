@@ -12,6 +12,7 @@ public class FrontEndStateController : MonoBehaviour
 	int m_selectedLocation = -1;
 	Equipment m_selectedEquipment;
 	SoldierData m_selectedSoldier;
+	GlobeTowerData m_selectedTower;
 
 	static FrontEndStateController g_instance = null;
 
@@ -109,5 +110,15 @@ public class FrontEndStateController : MonoBehaviour
 	public void SetSelectedSoldier(SoldierData soldier)
 	{
 		m_selectedSoldier = soldier;
+	}
+
+	public GlobeTowerData GetSelectedTower()
+	{
+		return m_selectedTower;
+	}
+
+	public void SetSelectedTower(GlobeTowerData tower)
+	{
+		m_selectedTower = tower;
 	}
 }

@@ -15,7 +15,7 @@ public class ZomberriesButton : MonoBehaviour
 	{
 		m_numZomberries = numZomberries;
 		m_description = description;
-		GetComponentInChildren<UILabel>().text = "" + numZomberries;
+		GetComponentsInChildren<UILabel>(true)[0].text = "" + numZomberries;
 	}
 
 	void OnClick()

@@ -17,6 +17,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
+		public float volume = 1f;
 		float m_startTime = -1f;
 
 		public bool isPlaying

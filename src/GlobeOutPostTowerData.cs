@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// An outpost tower: the home of at most one helicopter, the one whose outpost is its location.
+/// </summary>
+public class GlobeOutPostTowerData : MonoBehaviour
+{
+	public int GetLocationID()
+	{
+		return GetComponent<GlobeTowerData>().GetLocationID();
+	}
+
+	public HelicopterData GetHelicopter()
+	{
+		HelicopterDataController helicopters = HelicopterDataController.Instance();
+		for (int i = 0; i < helicopters.GetNumHelicopters(); i++)
+		{
+			if (helicopters.GetHelicopterByIndex(i).GetOutpostLocationID() == GetLocationID())
+			{
+				return helicopters.GetHelicopterByIndex(i);
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// A new helicopter from the equipment's prefab. One already here is replaced, and its selling
+	/// price paid back.
+	/// </summary>
+	public HelicopterData CreateHelicopter(Equipment equipment)
+	{
+		HelicopterData current = GetHelicopter();
+		if (current != null)
+		{
+			PlayerData15.Instance().AwardCredits(EquipmentDatabase.Instance().FindEquipment(current.GetEquipmentID()).GetSellingPrice());
+			HelicopterDataController.Instance().RemoveHelicopter(current);
+		}
+		return HelicopterDataController.Instance().CreateHelicopter(equipment.GetComponent<HelicopterEquipment>().m_helicopterDataPrefab, equipment.name, GetLocationID());
+	}
+}

@@ -1,0 +1,180 @@
+using UnityEngine;
+using Xunit;
+
+public class MissionControlTests : SceneTest
+{
+	GameObject m_yesNo, m_character;
+	PlayerData15 m_player;
+	GameObject m_currency;
+
+	/// <summary>Time, the player's purse, the currency popups and the dialogs.</summary>
+	void AddWorld()
+	{
+		Add<AnalyticsTracker>("Analytics");
+		Add<GameStateDataController>("GameState");
+		Add<TimeData>("TimeData").SetDoomsdayTime(1000f);
+		Add<FETimeManager>("FETimeManager");
+		m_player = Add<PlayerData15>("PlayerData");
+		Add<ZomberryParams>("ZomberryParams");
+		m_currency = Add("Currency");
+		Add("CreditsPopup", m_currency).active = false;
+		Add("ZomberriesPopup", m_currency).active = false;
+		m_currency.AddComponent<GameCurrencyController>();
+		GameObject dialogs = Add("Dialogs");
+		m_yesNo = DialogTests.AddYesNo(dialogs).gameObject;
+		m_character = DialogTests.AddCharacter(dialogs).gameObject;
+		dialogs.AddComponent<DialogManager>();
+	}
+
+	static GameObject Find(GameObject root, string name)
+	{
+		return GameObjectUtils.FindChildGameObject(root.transform, name);
+	}
+
+	static string Text(GameObject root, string name)
+	{
+		return Find(root, name).GetComponentInChildren<UILabel>().text;
+	}
+
+	static void Click(GameObject root, string name)
+	{
+		Find(root, name).SendMessage("OnClick");
+	}
+
+	static ZomberriesButton AddZomberriesButton(GameObject parent)
+	{
+		ZomberriesButton button = Add<ZomberriesButton>("ZomberriesButton", parent);
+		Add<UILabel>("Label", button.gameObject);
+		return button;
+	}
+
+	[Fact]
+	public void MessagesButtonCountsAndShowsTheNewestFirstUntilNoneRemain()
+	{
+		AddWorld();
+		MessageData messages = Add<MessageData>("Messages");
+		UIButtonMessage button = Add<UIButtonMessage>("MessagesButton");
+		UILabel count = Add<UILabel>("Count", button.gameObject);
+		button.gameObject.AddComponent<ShowMessagesButton>();
+		Frames(1);
+		Assert.Equal("0", count.text);
+		Assert.False(button.enabled);
+
+		messages.AddMessage("Supplies landed");
+		messages.AddMessage("Squad ready");
+		Frames(1);
+		Assert.Equal("2", count.text);
+		Assert.True(button.enabled);
+		button.SendMessage("OnClick");
+		Assert.Equal("Squad ready", Text(m_character, "MessageLabel"));
+		Assert.Equal("Next", Text(m_character, "GotoButton"));
+		Click(m_character, "GotoButton");
+		Frames(1);
+		Assert.Equal("Supplies landed", Text(m_character, "MessageLabel"));
+		Assert.Equal("Continue", Text(m_character, "GotoButton"));
+		Click(m_character, "GotoButton");
+		Frames(2);
+		Assert.False(DialogManager.Instance().IsShowing());
+		Assert.Equal("0", count.text);
+		Assert.False(button.enabled);
+	}
+
+	[Fact]
+	public void BuildButtonOpensTheBuildScreenAndAPaidBuildFinishesAtOnce()
+	{
+		AddWorld();
+		GameObject frontEnd = Add("FrontEnd");
+		Add("MissionScreen", frontEnd);
+		Add("BuildScreen", frontEnd).active = false;
+		frontEnd.AddComponent<FrontEndStateController>();
+		GlobeLocationData kabul = Add<GlobeLocationData>("Kabul", Add("Globe"));
+		GlobeTowerLocationData site = kabul.gameObject.AddComponent<GlobeTowerLocationData>();
+		kabul.transform.parent.gameObject.AddComponent<GlobeDataController>();
+		TowerLocationDataController towers = Add<TowerLocationDataController>("Towers");
+		GameObject widget = Add("BuildButtonWidget");
+		Add("BuildButton_Available", widget);
+		GameObject building = Add("BuildButton_Building", widget);
+		UILabel eta = Add<UILabel>("ETALabel", building);
+		ZomberriesButton finish = AddZomberriesButton(building);
+		widget.AddComponent<BuildButtonWidget>();
+		Assert.False(building.active);
+
+		widget.SendMessage("OnBuildClicked");
+		Assert.True(FrontEndStateController.Instance().IsAtScreen("BuildScreen"));
+
+		GameObject outpost = Engine.NewAsset("Outpost");
+		outpost.AddComponent<GlobeTowerData>();
+		towers.StartBuild(kabul.GetID(), outpost);
+		Frames(1);
+		Assert.True(building.active);
+		Assert.Equal("04:00:00", eta.text);
+		Assert.Equal("10", Text(finish.gameObject, "Label"));
+		finish.SendMessage("OnClick");
+		Assert.True(Find(m_currency, "ZomberriesPopup").active);
+		Assert.True(towers.IsBuilding());
+
+		m_player.AwardZomberries(12, "test");
+		finish.SendMessage("OnClick");
+		Assert.Equal(2, m_player.GetNumZomberries());
+		Assert.False(towers.IsBuilding());
+		Assert.Equal(kabul.GetID(), site.GetTower().GetLocationID());
+		Frames(1);
+		Assert.False(building.active);
+	}
+
+	[Fact]
+	public void TimeAcceleratorRunsWhileHeldAndTheEmptyBarIsRefilledForZomberries()
+	{
+		AddWorld();
+		GameObject audio = Add("Audio");
+		audio.active = false;
+		GeneralAudioManager sounds = audio.AddComponent<GeneralAudioManager>();
+		sounds.m_clips = new[] { new AudioClip("TimeBar", 2f) };
+		audio.active = true;
+		AudioSource timeBarSound = audio.GetComponent<AudioSource>();
+		TimeData time = TimeData.Instance();
+		GameObject widget = Add("TimeAccelerator");
+		Add<UILabel>("TimeLabel", widget);
+		UISlider bar = Add<UISlider>("TimeBar", widget);
+		GameObject on = Add("AccelerationOnState", widget);
+		GameObject off = Add("AccelerationOffState", widget);
+		GameObject replenish = Add("ReplenishState", widget);
+		UILabel replenishTime = Add<UILabel>("ReplenishLabel", replenish);
+		ZomberriesButton refill = AddZomberriesButton(replenish);
+		widget.AddComponent<TimeAcceleratorWidget>();
+		Frames(1);
+		Assert.Equal("1000:00:00", Text(widget, "TimeLabel"));
+		Assert.True(off.active && !on.active && !replenish.active);
+
+		widget.SendMessage("OnPress", true);
+		Frames(1, 10f);
+		Assert.True(on.active && !off.active);
+		Assert.True(timeBarSound.isPlaying);
+		Frames(3, 10f);
+		Assert.False(time.IsTimeAccelerationAvailable());
+		Assert.True(off.active && replenish.active);
+		Assert.False(timeBarSound.isPlaying);
+		Assert.Equal("00:15:00", replenishTime.text);
+		Assert.Equal("5", Text(refill.gameObject, "Label"));
+
+		widget.SendMessage("OnPress", false);
+		widget.SendMessage("OnPress", true);
+		Click(m_yesNo, "YesButton");
+		Assert.True(Find(m_currency, "ZomberriesPopup").active);
+		Assert.False(time.IsTimeAccelerationAvailable());
+		m_player.AwardZomberries(10, "test");
+		widget.SendMessage("OnPress", true);
+		Click(m_yesNo, "YesButton");
+		Assert.Equal(1f, time.GetAvailableTimeAcceleration());
+		Frames(1);
+		Assert.False(replenish.active);
+
+		widget.SendMessage("OnPress", true);
+		Frames(4, 10f);
+		refill.SendMessage("OnClick");
+		Assert.Equal(0, m_player.GetNumZomberries());
+		Assert.Equal(1f, time.GetAvailableTimeAcceleration());
+		Frames(20);
+		Assert.Equal(1f, bar.sliderValue);
+	}
+}
