@@ -80,6 +80,9 @@ public class CurrentMissionResults : MonoBehaviour {
         }
 
         m_modeResults.ApplyResults(m_teamExtracted);
+        if (!IsSuccess()) {
+            InGameProgressionData.Instance().MissionFailed();
+        }
 
         GlobeLocationData location = mission.GetLocation();
         location.MissionFinished(); 

@@ -7,6 +7,7 @@ using UnityEngine;
 public class GlobeSideMissionData : MonoBehaviour
 {
 	public string	m_description = string.Empty;
+	public MissionRewards	m_rewards = new MissionRewards();
 
 	// State
 	public int		m_locationID = -1;		// -1 while not offered

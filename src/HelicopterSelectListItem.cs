@@ -93,7 +93,7 @@ class HelicopterSelectListItem : MonoBehaviour
         if ( outpost.GetHelicopter() != null )
         {
             // I have to show a dialog saying "to swap your helicopter costs xxx"
-            Equipment currentTowerHeli = EquipmentDatabase.Instance().FindEquipment( m_helicopter.GetEquipmentID() );
+            Equipment currentTowerHeli = EquipmentDatabase.Instance().FindEquipment( outpost.GetHelicopter().GetEquipmentID() );
             // The sell value of the replaced helicopter counts toward the price, e.g. 300 credits
             // plus a 200 sell value covers a 450 cost.
             int sellValueOfCurrentHeli = currentTowerHeli.GetSellingPrice();

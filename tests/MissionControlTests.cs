@@ -177,4 +177,60 @@ public class MissionControlTests : SceneTest
 		Frames(20);
 		Assert.Equal(1f, bar.sliderValue);
 	}
+
+	[Fact]
+	public void SideMissionDialogShowsTheContractAndTurnsViewOnlyWhenItRunsOutUnassigned()
+	{
+		AddWorld();
+		GlobeLocationData lagos = Add<GlobeLocationData>("Lagos", Add("Globe"));
+		lagos.m_locationName = "Lagos";
+		lagos.m_sideMissionID = 0;
+		lagos.m_helicopterID = 2;
+		lagos.transform.parent.gameObject.AddComponent<GlobeDataController>();
+		GlobeSideMissionData mission = Add<GlobeSideMissionData>("Mayor", Add("SideMissions"));
+		mission.m_description = "Rescue the mayor";
+		mission.m_rewards.m_credits = 1500;
+		mission.m_locationID = 0;
+		mission.m_remainingTime = 10f;
+		mission.transform.parent.gameObject.AddComponent<GlobeSideMissionDataController>();
+		GameObject go = Add("SideMissionDialog");
+		GameObject accept = Add("CanAcceptState", go);
+		GameObject viewOnly = Add("ViewOnlyState", go);
+		foreach (string label in new[] { "TimeLabel", "LocationLabel", "BriefingLabel" })
+			Add<UILabel>(label, go);
+		GameObject rewards = Add("Rewards", go);
+		foreach (string label in new[] { "CreditsLabel", "ResearchPointsLabel", "ZomberriesLabel" })
+			Add<UILabel>(label, rewards);
+		rewards.AddComponent<MissionRewardsDetailsWidget>();
+		SideMissionDetailsDialog dialog = go.AddComponent<SideMissionDetailsDialog>();
+		System.Collections.Generic.List<bool> answers = new System.Collections.Generic.List<bool>();
+
+		dialog.Init(lagos, answers.Add);
+		Frames(1);
+		Assert.Equal("LAGOS", Text(go, "LocationLabel"));
+		Assert.Equal("Rescue the mayor", Text(go, "BriefingLabel"));
+		Assert.Equal("1,500", Text(go, "CreditsLabel"));
+		Assert.Equal("00:00:10", Text(go, "TimeLabel"));
+		Assert.True(accept.active && !viewOnly.active);
+		dialog.SendMessage("OnAcceptClicked");
+		Assert.False(go.active);
+		Assert.Equal(new[] { true }, answers);
+
+		go.SetActiveRecursively(true);
+		dialog.Init(lagos, answers.Add);
+		Frames(101);
+		Assert.True(accept.active);
+		lagos.m_helicopterID = -1;
+		Frames(1);
+		Assert.True(viewOnly.active && !accept.active);
+		Assert.Equal("00:00:00", Text(go, "TimeLabel"));
+		dialog.SendMessage("OnCancelClicked");
+		Assert.Equal(new[] { true, false }, answers);
+
+		go.SetActiveRecursively(true);
+		dialog.Init(lagos, null);
+		Assert.True(viewOnly.active && !accept.active);
+		dialog.SendMessage("OnContinueClicked");
+		Assert.False(go.active);
+	}
 }
