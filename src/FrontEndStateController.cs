@@ -13,6 +13,7 @@ public class FrontEndStateController : MonoBehaviour
 	Equipment m_selectedEquipment;
 	SoldierData m_selectedSoldier;
 	GlobeTowerData m_selectedTower;
+	HelicopterData m_selectedHelicopter;
 
 	static FrontEndStateController g_instance = null;
 
@@ -120,5 +121,10 @@ public class FrontEndStateController : MonoBehaviour
 	public void SetSelectedTower(GlobeTowerData tower)
 	{
 		m_selectedTower = tower;
+	}
+
+	public void SetSelectedHelicopter(HelicopterData helicopter)
+	{
+		m_selectedHelicopter = helicopter;
 	}
 }

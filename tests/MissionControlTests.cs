@@ -233,4 +233,80 @@ public class MissionControlTests : SceneTest
 		dialog.SendMessage("OnContinueClicked");
 		Assert.False(go.active);
 	}
+
+	static Equipment AddHelicopter(string name, GameObject parent, int cost, int capacity)
+	{
+		Equipment equipment = Add<Equipment>(name, parent);
+		equipment.m_type = Equipment.eType.HELICOPTER;
+		equipment.m_cost = cost;
+		HelicopterData prefab = Engine.NewAsset(name + "Data").AddComponent<HelicopterData>();
+		prefab.m_niceName = name;
+		prefab.m_capacity = capacity;
+		equipment.gameObject.AddComponent<HelicopterEquipment>().m_helicopterDataPrefab = prefab.gameObject;
+		return equipment;
+	}
+
+	[Fact]
+	public void HelicopterEntryBuysForAnEmptyOutpostAndReplacesWithTheTradeIn()
+	{
+		AddWorld();
+		Add<SoldierRoster>("SoldierRoster");
+		Add<HelicopterDataController>("Helicopters");
+		GameObject database = Add("EquipmentDatabase");
+		Equipment littlebird = AddHelicopter("Littlebird", database, 0, 0);
+		Equipment huey = AddHelicopter("Huey", database, 450, 4);
+		database.AddComponent<EquipmentDatabase>();
+		GameObject location = Add("Outpost", Add("Globe"));
+		location.AddComponent<GlobeLocationData>();
+		location.transform.parent.gameObject.AddComponent<GlobeDataController>();
+		GlobeOutPostTowerData outpost = Add<GlobeTowerData>("Tower", location).gameObject.AddComponent<GlobeOutPostTowerData>();
+		GameObject frontEnd = Add("FrontEnd");
+		foreach (string screen in new[] { "MissionScreen", "HelicopterSelectScreen", "SquadSelectScreen", "OutPostControlScreen" })
+			Add(screen, frontEnd).active = screen == "MissionScreen";
+		FrontEndStateController screens = frontEnd.AddComponent<FrontEndStateController>();
+		screens.PushScreen("HelicopterSelectScreen");
+		screens.SetSelectedTower(outpost.GetComponent<GlobeTowerData>());
+		GameObject go = Add("Entry");
+		Add<UILabel>("NameLabel", go);
+		Add<UILabel>("CostLabel", go);
+		GameObject buy = Add("BuyButton", go);
+		GameObject stats = Add("Stats", go);
+		Add<UILabel>("CapacityLabel", stats);
+		foreach (string slider in new[] { "MaxFirepowerSlider", "CurrentFirepowerSlider", "MaxFuelSlider" })
+			Add<UISlider>(slider, stats);
+		stats.AddComponent<HelicopterStatsWidget>();
+		HelicopterSelectListItem item = go.AddComponent<HelicopterSelectListItem>();
+		Frames(1);
+
+		item.SetHelicopter(littlebird.GetComponent<HelicopterEquipment>().m_helicopterDataPrefab.GetComponent<HelicopterData>(), littlebird, false);
+		Assert.Equal("Littlebird", Text(go, "NameLabel"));
+		Assert.Equal("ASSIGN", Text(go, "CostLabel"));
+		Assert.Equal("0", Text(go, "CapacityLabel"));
+		item.SendMessage("OnBuyClicked");
+		Assert.Equal("Littlebird", outpost.GetHelicopter().GetEquipmentID());
+		Assert.True(screens.IsAtScreen("OutPostControlScreen"));
+
+		item.SetHelicopter(huey.GetComponent<HelicopterEquipment>().m_helicopterDataPrefab.GetComponent<HelicopterData>(), huey, false);
+		Assert.Equal("450", Text(go, "CostLabel"));
+		Assert.Equal("4", Text(go, "CapacityLabel"));
+		item.SendMessage("OnBuyClicked");
+		Assert.True(Find(m_currency, "CreditsPopup").active);
+		Assert.False(DialogManager.Instance().IsShowing());
+
+		m_player.AwardCredits(500);
+		item.SendMessage("OnBuyClicked");
+		Assert.Equal("Are you sure you want to replace the current helicopter for $10?", Text(m_yesNo, "MessageLabel"));
+		Click(m_yesNo, "NoButton");
+		Assert.True(screens.IsAtScreen("MissionScreen"));
+		item.SendMessage("OnBuyClicked");
+		Click(m_yesNo, "YesButton");
+		Assert.Equal(60, m_player.GetNumCredits());
+		Assert.Equal("Huey", outpost.GetHelicopter().GetEquipmentID());
+		Assert.Equal(1, HelicopterDataController.Instance().GetNumHelicopters());
+		Assert.True(screens.IsAtScreen("SquadSelectScreen"));
+
+		item.SetHelicopter(outpost.GetHelicopter(), huey, true);
+		Assert.False(buy.active);
+		Assert.Equal("0/4", Text(go, "CapacityLabel"));
+	}
 }
