@@ -10,6 +10,7 @@ public class DialogManager : MonoBehaviour
 	List<GameObject> m_dialogs = new List<GameObject>();
 	YesNoDialog m_yesNoDialog;
 	CharacterDialog m_characterDialog;
+	SideMissionDetailsDialog m_sideMissionDialog;
 	ContinueCallback m_continueCallback;
 	bool m_continued;
 
@@ -107,20 +108,17 @@ public class DialogManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The contract's brief; with a callback it asks whether to take it on.
+	/// The contract's brief; with a callback it asks whether to take it on. The dialog (kept hidden
+	/// until shown) is found on first use.
 	/// </summary>
-	public void ShowSideMissionBrief(GlobeLocationData location, YesNoCallback callback)
+	internal void ShowSideMissionBrief(GlobeLocationData location, SideMissionDetailsDialog.AcceptMissionCallback callback)
 	{
-		GlobeSideMissionData mission = GlobeSideMissionDataController.Instance().GetMissionSpec(location.GetSideMissionID());
-		string message = "Contract in " + location.GetLocationName() + ". " + mission.GetDescription() + "\nTime left: " + NGUIUtils.GetNiceTime(mission.GetRemainingTime(), "00:00:00");
-		if (callback != null)
+		if (m_sideMissionDialog == null)
 		{
-			ShowYesNo(message, "Accept", "Cancel", callback);
+			m_sideMissionDialog = FindDialog<SideMissionDetailsDialog>();
 		}
-		else
-		{
-			ShowCharacter(message, true, 0.0f);
-		}
+		Show(m_sideMissionDialog);
+		m_sideMissionDialog.Init(location, callback);
 	}
 
 	public void ShowProtectionMissionDetails(GlobeLocationData location)
@@ -148,6 +146,22 @@ public class DialogManager : MonoBehaviour
 			message += " Our sources warn of a potential Outbreak.";
 		}
 		ShowCharacter(message, true, 0.0f);
+	}
+
+	/// <summary>
+	/// Offers to fill the time acceleration bar; it is filled once the zomberries are paid.
+	/// </summary>
+	public void ShowFillSpeedUp()
+	{
+		ShowYesNo("Fill the time acceleration bar for " + ZomberryParams.Instance().m_fillAccelerationBarCost + " Zomberries?", "Yes", "No", new YesNoCallback(OnConfirmFillSpeedUp));
+	}
+
+	void OnConfirmFillSpeedUp(bool yes)
+	{
+		if (yes && GameCurrencyController.Instance().SpendZomberries(ZomberryParams.Instance().m_fillAccelerationBarCost, "Fill Acceleration Bar"))
+		{
+			TimeData.Instance().FillAccelerationBar();
+		}
 	}
 
 	public void ShowConfirmQuitDialog()

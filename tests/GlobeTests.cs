@@ -337,6 +337,15 @@ public class GlobeTests : SceneTest
 		GameObject dialogs = Add("Dialogs");
 		DialogTests.AddYesNo(dialogs);
 		CharacterDialog brief = DialogTests.AddCharacter(dialogs);
+		GameObject contract = Add("SideMissionDialog", dialogs);
+		foreach (string child in new[] { "CanAcceptState", "ViewOnlyState", "TimeLabel", "LocationLabel", "BriefingLabel" })
+			Add<UILabel>(child, contract);
+		GameObject rewards = Add("Rewards", contract);
+		foreach (string label in new[] { "CreditsLabel", "ResearchPointsLabel", "ZomberriesLabel" })
+			Add<UILabel>(label, rewards);
+		rewards.AddComponent<MissionRewardsDetailsWidget>();
+		contract.active = false;
+		contract.AddComponent<SideMissionDetailsDialog>();
 		DialogManager manager = dialogs.AddComponent<DialogManager>();
 		FENarrativeDirector director = Add<FENarrativeDirector>("Narrative");
 		director.m_secondsBetweenMessages = 0f;
@@ -350,7 +359,10 @@ public class GlobeTests : SceneTest
 		small.SendMessage("OnGotoClicked");
 		Frames(10, 1f);
 		AssertLookingAt(camera, cities[1]);
-		Assert.Equal("Contract in Paris. Escort the scientists out.\nTime left: 01:00:00", Text(brief, "MessageLabel"));
+		Assert.True(contract.active);
+		Assert.Equal("PARIS", Text(contract.transform, "LocationLabel"));
+		Assert.Equal("Escort the scientists out.", Text(contract.transform, "BriefingLabel"));
+		manager.CloseAll();
 		Assert.Equal("Rome has been designated as a strategic location.\nWe need to exterminate the infection and then keep it clean for 02:00 hours to receive the rewards.", next());
 		small.SendMessage("OnGotoClicked");
 		Frames(10, 1f);
