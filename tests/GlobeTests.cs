@@ -5,7 +5,7 @@ using Xunit;
 
 public class GlobeTests : SceneTest
 {
-	/// <summary>The globe's data: locations (named, on the globe's surface at the given longitudes) under one controller.</summary>
+	/// <summary>The globe's data: named locations on the globe's surface, 30 degrees of longitude apart, under one controller.</summary>
 	static GlobeLocationData[] Locations(params string[] names)
 	{
 		GameObject data = Add("GlobeData");
