@@ -10,6 +10,7 @@ public class DialogManager : MonoBehaviour
 	List<GameObject> m_dialogs = new List<GameObject>();
 	YesNoDialog m_yesNoDialog;
 	CharacterDialog m_characterDialog;
+	SideMissionDetailsDialog m_sideMissionDialog;
 	ContinueCallback m_continueCallback;
 	bool m_continued;
 
@@ -103,6 +104,63 @@ public class DialogManager : MonoBehaviour
 		{
 			m_continued = false;
 			m_continueCallback();
+		}
+	}
+
+	/// <summary>
+	/// The contract's brief; with a callback it asks whether to take it on. The dialog (kept hidden
+	/// until shown) is found on first use.
+	/// </summary>
+	internal void ShowSideMissionBrief(GlobeLocationData location, SideMissionDetailsDialog.AcceptMissionCallback callback)
+	{
+		if (m_sideMissionDialog == null)
+		{
+			m_sideMissionDialog = FindDialog<SideMissionDetailsDialog>();
+		}
+		Show(m_sideMissionDialog);
+		m_sideMissionDialog.Init(location, callback);
+	}
+
+	public void ShowProtectionMissionDetails(GlobeLocationData location)
+	{
+		string time = NGUIUtils.GetNiceTimeHoursMinutes(location.GetProtectionMissionTime(), "00:00");
+		if (location.IsPaydayReady())
+		{
+			ShowCharacter("Strategic Location " + location.GetLocationName() + " has funds to collect.", true, 0.0f);
+		}
+		else if (location.IsInfected())
+		{
+			ShowCharacter("Strategic Location " + location.GetLocationName() + ". Clear the infection, then keep it clean for " + time + " hours.", true, 0.0f);
+		}
+		else
+		{
+			ShowCharacter("Strategic Location " + location.GetLocationName() + ". Keep it uninfected for " + time + " hours.", true, 0.0f);
+		}
+	}
+
+	public void ShowGroundReport(GlobeLocationData location)
+	{
+		string message = "Ground report from " + location.GetLocationName() + ": " + string.Format("{0:0}% of the people alive, infection {1:0}%.", location.GetCurrentPopulation() * 100.0f, location.GetInfectionLevel() * 100.0f);
+		if (location.IsOutbreakWaiting())
+		{
+			message += " Our sources warn of a potential Outbreak.";
+		}
+		ShowCharacter(message, true, 0.0f);
+	}
+
+	/// <summary>
+	/// Offers to fill the time acceleration bar; it is filled once the zomberries are paid.
+	/// </summary>
+	public void ShowFillSpeedUp()
+	{
+		ShowYesNo("Fill the time acceleration bar for " + ZomberryParams.Instance().m_fillAccelerationBarCost + " Zomberries?", "Yes", "No", new YesNoCallback(OnConfirmFillSpeedUp));
+	}
+
+	void OnConfirmFillSpeedUp(bool yes)
+	{
+		if (yes && GameCurrencyController.Instance().SpendZomberries(ZomberryParams.Instance().m_fillAccelerationBarCost, "Fill Acceleration Bar"))
+		{
+			TimeData.Instance().FillAccelerationBar();
 		}
 	}
 
