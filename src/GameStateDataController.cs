@@ -43,8 +43,16 @@ public class GameStateDataController : MonoBehaviour
 		return m_unlockedStageIndex;
 	}
 
+	/// <summary>
+	/// Broadcast when the campaign begins after the tutorial mission: the meta-game tutorial starts,
+	/// its widget showing if the front end is up.
+	/// </summary>
 	void OnStartMetaGameTutorial()
 	{
 		m_tutorial = true;
+		if (MetaGameTutorialWidget.Instance() != null)
+		{
+			MetaGameTutorialWidget.Instance().gameObject.SetActiveRecursively(true);
+		}
 	}
 }

@@ -129,12 +129,12 @@ class PauseMenu : MonoBehaviour
 
 		if ( m_sfxSlider.SetValueFromTouch( screenPosition, m_camera ) )
 		{
-			GlobalSettings.Instance().m_sfxVolume = m_sfxSlider.GetValue();
+			PlayerPreferences.Instance().m_sfxVolume = m_sfxSlider.GetValue();
 		}
 
 		if ( m_musicSlider.SetValueFromTouch( screenPosition, m_camera ) )
 		{
-			GlobalSettings.Instance().m_musicVolume = m_musicSlider.GetValue();
+			PlayerPreferences.Instance().m_musicVolume = m_musicSlider.GetValue();
 		}
 	}
 

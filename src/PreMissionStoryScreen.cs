@@ -44,10 +44,10 @@ public class PreMissionStoryScreen : MonoBehaviour
 	{
 		SoldierRoster instance = SoldierRoster.Instance();
 		SoldierData soldierData = instance.CreateNewSoldier(level, -1);
-		soldierData.BuyWeapon("M60");
-		soldierData.BuyWeapon("SPAS12");
-		soldierData.SetWeapon("M60", primary: true);
-		soldierData.SetWeapon("SPAS12", primary: false);
+		soldierData.BuyWeapon(primary);
+		soldierData.BuyWeapon(secondary);
+		soldierData.SetWeapon(primary, primary: true);
+		soldierData.SetWeapon(secondary, primary: false);
 		return soldierData;
 	}
 }

@@ -25,6 +25,7 @@ public class SearchAndRescueMode : MonoBehaviour
 	{
 		m_extractionLogic = gameObject.AddComponent<GameModeExtractionLogic>();
 		m_gameState = gameObject.AddComponent<GameState>();
+		m_timer = GetComponent<GameModeTimer>();
 	}
 	
 	// Use this for initialization

@@ -28,6 +28,8 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return this; } }
 
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+
 		/// <summary>In the scene (not a prefab or resource) and not destroyed.</summary>
 		internal bool InScene
 		{
@@ -234,12 +236,38 @@ namespace UnityEngine
 				{
 					if (f.DeclaringType == typeof(MonoBehaviour) || (f.DeclaringType == typeof(Behaviour) && f.Name == "m_awoken"))
 						continue;
-					object value = f.GetValue(src);
-					if (value is Object o && map.TryGetValue(o, out Object mapped))
-						value = mapped;
-					f.SetValue(dst, value);
+					f.SetValue(dst, CopyValue(f.GetValue(src), map));
 				}
 			}
+		}
+
+		/// <summary>As Unity serialises a copy: lists, arrays and [Serializable] classes of the game are copied by value.</summary>
+		static object CopyValue(object value, Dictionary<Object, Object> map)
+		{
+			if (value is Object o)
+				return map.TryGetValue(o, out Object mapped) ? mapped : value;
+			if (value is Array array && array.Rank == 1)
+			{
+				Array copy = (Array)array.Clone();
+				for (int i = 0; i < copy.Length; i++)
+					copy.SetValue(CopyValue(array.GetValue(i), map), i);
+				return copy;
+			}
+			if (value is System.Collections.IList list && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+			{
+				System.Collections.IList copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
+				foreach (object item in list)
+					copy.Add(CopyValue(item, map));
+				return copy;
+			}
+			if (value != null && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false) && value.GetType().Assembly != typeof(object).Assembly)
+			{
+				object copy = Activator.CreateInstance(value.GetType(), true);
+				foreach (FieldInfo f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					f.SetValue(copy, CopyValue(f.GetValue(value), map));
+				return copy;
+			}
+			return value;
 		}
 	}
 }

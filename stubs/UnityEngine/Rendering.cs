@@ -44,7 +44,11 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
+		readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
+
 		public Material(string name) { this.name = name; }
+
+		public void SetColor(string propertyName, Color color) { m_colors[propertyName] = color; }
 	}
 
 	public class Mesh : Object

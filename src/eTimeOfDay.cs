@@ -1,0 +1,8 @@
+/// <summary>
+/// When a mission is played.
+/// </summary>
+public enum eTimeOfDay
+{
+	DAY,
+	NIGHT,
+}
