@@ -178,6 +178,18 @@ public class MissionControlTests : SceneTest
 		Assert.Equal(1f, bar.sliderValue);
 	}
 
+	static SideMissionDetailsDialog AddSideMissionDialog(GameObject parent)
+	{
+		GameObject go = Add("SideMissionDialog", parent);
+		foreach (string child in new[] { "CanAcceptState", "ViewOnlyState", "TimeLabel", "LocationLabel", "BriefingLabel" })
+			Add<UILabel>(child, go);
+		GameObject rewards = Add("Rewards", go);
+		foreach (string label in new[] { "CreditsLabel", "ResearchPointsLabel", "ZomberriesLabel" })
+			Add<UILabel>(label, rewards);
+		rewards.AddComponent<MissionRewardsDetailsWidget>();
+		return go.AddComponent<SideMissionDetailsDialog>();
+	}
+
 	[Fact]
 	public void SideMissionDialogShowsTheContractAndTurnsViewOnlyWhenItRunsOutUnassigned()
 	{
@@ -193,16 +205,8 @@ public class MissionControlTests : SceneTest
 		mission.m_locationID = 0;
 		mission.m_remainingTime = 10f;
 		mission.transform.parent.gameObject.AddComponent<GlobeSideMissionDataController>();
-		GameObject go = Add("SideMissionDialog");
-		GameObject accept = Add("CanAcceptState", go);
-		GameObject viewOnly = Add("ViewOnlyState", go);
-		foreach (string label in new[] { "TimeLabel", "LocationLabel", "BriefingLabel" })
-			Add<UILabel>(label, go);
-		GameObject rewards = Add("Rewards", go);
-		foreach (string label in new[] { "CreditsLabel", "ResearchPointsLabel", "ZomberriesLabel" })
-			Add<UILabel>(label, rewards);
-		rewards.AddComponent<MissionRewardsDetailsWidget>();
-		SideMissionDetailsDialog dialog = go.AddComponent<SideMissionDetailsDialog>();
+		SideMissionDetailsDialog dialog = AddSideMissionDialog(null);
+		GameObject go = dialog.gameObject, accept = Find(go, "CanAcceptState"), viewOnly = Find(go, "ViewOnlyState");
 		System.Collections.Generic.List<bool> answers = new System.Collections.Generic.List<bool>();
 
 		dialog.Init(lagos, answers.Add);
@@ -308,5 +312,167 @@ public class MissionControlTests : SceneTest
 		item.SetHelicopter(outpost.GetHelicopter(), huey, true);
 		Assert.False(buy.active);
 		Assert.Equal("0/4", Text(go, "CapacityLabel"));
+	}
+
+	MissionScreen m_screen;
+	FrontEndStateController m_screens;
+
+	/// <summary>The mission screen over a globe of locations a quarter turn apart.</summary>
+	GlobeLocationData[] AddMissionControl(params string[] names)
+	{
+		AddWorld();
+		Add<MusicManager>("Music");
+		Add<PettyData>("PettyData");
+		Add<InGameProgressionData>("Progression");
+		Add<HelicopterDataController>("Helicopters");
+		GameObject data = Add("GlobeData");
+		GlobeLocationData[] locations = new GlobeLocationData[names.Length];
+		for (int i = 0; i < names.Length; i++)
+		{
+			locations[i] = Add<GlobeLocationData>(names[i], data);
+			locations[i].m_locationName = names[i];
+			locations[i].transform.position = Quaternion.Euler(0, i * 90, 0) * Vector3.forward * 100f;
+		}
+		data.AddComponent<GlobeDataController>();
+		Add<OutbreakDataController>("Outbreaks");
+		Add<Globe>("Globe");
+		Add<GlobeController>("GlobeCamera").m_grid = Add("Grid");
+		Add<FENarrativeDirector>("Narrative").m_tutorialMessages = new[] { "Tip" };
+		GameObject frontEnd = Add("FrontEnd");
+		GameObject screen = Add("MissionScreen", frontEnd);
+		Add("OutbreakButton", screen);
+		Add("ResearchAvailableState", screen);
+		Add<UILabel>("MissionLabel", screen);
+		foreach (string other in new[] { "HelicopterSelectScreen", "OutPostControlScreen" })
+			Add(other, frontEnd).active = false;
+		m_screen = screen.AddComponent<MissionScreen>();
+		m_screens = frontEnd.AddComponent<FrontEndStateController>();
+		return locations;
+	}
+
+	string Said()
+	{
+		Frames(3, 1f);
+		return Text(m_character, "MessageLabel");
+	}
+
+	[Fact]
+	public void MissionScreenStartsTimeShowsTheBadgeAndPacesItsMessages()
+	{
+		GlobeLocationData lima = AddMissionControl("Lima")[0];
+		Add<ResearchParams>("ResearchParams");
+		Equipment m4 = Add<Equipment>("M4", Add("EquipmentDatabase"));
+		GameObject tree = Add("Tree", m4.gameObject);
+		Add<Researchable>("Damage", tree).m_itemToResearch = Add("Damage");
+		tree.AddComponent<ResearchTree15>();
+		m4.transform.parent.gameObject.AddComponent<EquipmentDatabase>();
+		GameObject badge = Find(m_screen.gameObject, "ResearchAvailableState");
+		FETimeManager.Instance().enabled = false;
+		Frames(1, 0f);
+		m_screens.TransitionToNewScreen("MissionScreen");
+		Assert.True(FETimeManager.Instance().enabled);
+		Assert.Equal("MISSION CONTROL", Text(m_screen.gameObject, "MissionLabel"));
+		Assert.False(badge.active);
+		m_player.AwardResearchPoints(50);
+		m_screens.TransitionToNewScreen("MissionScreen");
+		Assert.True(badge.active);
+		GameStateDataController.Instance().m_tutorial = true;
+		m_screens.TransitionToNewScreen("MissionScreen");
+		Assert.False(badge.active);
+
+		InGameProgressionData.Instance().MissionFailed();
+		Frames(4, 1f);
+		Assert.False(DialogManager.Instance().IsShowing());
+		Frames(1, 1f);
+		Assert.StartsWith("If you need extra support", Said());
+		DialogManager.Instance().CloseAll();
+		Frames(20, 1f);
+		Assert.False(DialogManager.Instance().IsShowing());
+		lima.m_isOutbreaking = true;
+		Frames(10, 1f);
+		Assert.False(DialogManager.Instance().IsShowing());
+		lima.m_isOutbreaking = false;
+		Assert.Equal("Tip", Said());
+		Assert.True(PettyData.Instance().m_shownEliteSolderIAPReminder);
+	}
+
+	[Fact]
+	public void OutbreakButtonCyclesTheOutbreaksAndTheTitleNamesTheOneInView()
+	{
+		GlobeLocationData[] cities = AddMissionControl("Lima", "Oslo");
+		GameObject button = Find(m_screen.gameObject, "OutbreakButton");
+		System.Func<int, string> title = frames => { Frames(frames); return Text(m_screen.gameObject, "MissionLabel"); };
+		Frames(1);
+		Assert.False(button.active);
+		cities[0].m_isOutbreaking = cities[1].m_isOutbreaking = true;
+		Frames(1);
+		Assert.True(button.active);
+		m_screen.SendMessage("OnOutbreakButtonClicked");
+		Assert.Equal("Lima", title(1));
+		m_screen.SendMessage("OnOutbreakButtonClicked");
+		Assert.Equal("MISSION CONTROL", title(1));
+		Assert.Equal("Oslo", title(15));
+		m_screen.SendMessage("OnOutbreakButtonClicked");
+		Assert.Equal("Lima", title(15));
+		cities[0].m_isOutbreaking = cities[1].m_isOutbreaking = false;
+		Assert.Equal("MISSION CONTROL", title(1));
+		Assert.False(button.active);
+	}
+
+	[Fact]
+	public void MissionScreenNodesOpenTheirDialogOrScreenAndDemolishRemovesTheTower()
+	{
+		GlobeLocationData[] cities = AddMissionControl("Outpost", "Paris", "Rome", "Lima");
+		AddSideMissionDialog(DialogManager.Instance().gameObject).gameObject.active = false;
+		Add<GlobeSideMissionData>("Contract", Add("SideMissions")).transform.parent.gameObject.AddComponent<GlobeSideMissionDataController>();
+		cities[0].gameObject.AddComponent<GlobeTowerLocationData>();
+		Add<TowerLocationDataController>("Towers");
+		GlobeTowerData tower = Add<GlobeTowerData>("Tower", cities[0].gameObject);
+		tower.gameObject.AddComponent<GlobeOutPostTowerData>();
+		cities[1].m_sideMissionID = 0;
+		cities[2].m_isProtectionMission = true;
+		cities[3].m_infectionLevel = 0.5f;
+
+		m_screen.SendMessage("OnOutpostNodeSelected", cities[0]);
+		Assert.True(m_screens.IsAtScreen("HelicopterSelectScreen"));
+		Assert.Equal(tower, m_screens.GetSelectedTower());
+		m_screens.PopScreen();
+		GameObject prefab = Engine.NewAsset("Huey");
+		prefab.AddComponent<HelicopterData>();
+		HelicopterData huey = HelicopterDataController.Instance().CreateHelicopter(prefab, "Huey", 0);
+		m_screen.SendMessage("OnOutpostNodeSelected", cities[0]);
+		Assert.True(m_screens.IsAtScreen("OutPostControlScreen"));
+		m_screens.PopScreen();
+		m_screens.SetSelectedLocation(-1);
+		huey.m_locationID = 1;
+		huey.m_currentCoords = cities[1].GetCoords();
+		cities[1].m_helicopterID = huey.GetID();
+		m_screen.SendMessage("OnSideMissionNodeSelected", cities[1]);
+		Assert.Equal(0, m_screens.GetSelectedLocation());
+		m_screens.PopScreen();
+		cities[1].m_helicopterID = -1;
+		m_screen.SendMessage("OnSideMissionNodeSelected", cities[1]);
+		Assert.True(Find(DialogManager.Instance().gameObject, "SideMissionDialog").active);
+		DialogManager.Instance().CloseAll();
+
+		m_screen.SendMessage("OnProtectedNodeSelected", cities[2]);
+		Assert.StartsWith("Strategic Location Rome", Said());
+		m_screen.SendMessage("OnInfectedNodeSelected", cities[3]);
+		Assert.StartsWith("Ground report from Lima", Said());
+		cities[3].m_isProtectionMission = true;
+		m_screen.SendMessage("OnInfectedNodeSelected", cities[3]);
+		Assert.StartsWith("Strategic Location Lima", Said());
+		m_screen.SendMessage("OnLocationNodeSelected", cities[1]);
+		Assert.StartsWith("Ground report from Paris", Said());
+		m_screen.SendMessage("OnDamagedTowerSelected", tower);
+		Assert.Equal("This tower is damaged. We need to get a squad there to fix it", Said());
+		DialogManager.Instance().CloseAll();
+
+		m_screen.SendMessage("ConfimDemolishTurret", false);
+		Frames(1);
+		Assert.Equal(tower, cities[0].GetComponent<GlobeTowerLocationData>().GetTower());
+		m_screen.SendMessage("ConfimDemolishTurret", true);
+		Frames(1);
+		Assert.Null(cities[0].GetComponent<GlobeTowerLocationData>().GetTower());
 	}
 }
