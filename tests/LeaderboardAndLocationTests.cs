@@ -234,9 +234,11 @@ public class LeaderboardAndLocationTests : SceneTest
 		};
 		state.m_unlockedStageIndex = 0;
 		PettyData.Instance().m_playedThroughTutorial = true;
+		TimeData time = Add<TimeData>("Time");
 		finish();
 		Assert.True(states.IsAtScreen("MissionScreen"));
 		Assert.True(state.IsStageInProgress() && state.IsTutorial());
+		Assert.Equal(1000f * 3600f, time.GetTimeRemaining());
 		Assert.Equal(0, state.GetCurrentStageIndex());
 
 		PettyData.Instance().m_playedThroughTutorial = false;
