@@ -2,18 +2,15 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// The mission being set up or played: stage, location, mode, the level spec built for it, the
-/// squad and the rewards on offer. Finish clears it once the results are applied.
+/// The mission being set up or played: location, mode, the level spec built for it, the squad and
+/// the rewards on offer. Finish clears it once the results are applied.
 /// </summary>
 public class CurrentMissionSetup : MonoBehaviour
 {
 	public MissionRewards m_rewards = null;
 
-	int m_stage;
 	int m_locationID;
-	eLocale m_locale;
 	eMode m_mode;
-	eTimeOfDay m_timeOfDay;
 	LevelSpec m_levelSpec = null;
 	List<SoldierData> m_soldiers = new List<SoldierData>();
 
@@ -40,11 +37,8 @@ public class CurrentMissionSetup : MonoBehaviour
 	/// </summary>
 	public void Init(int stage, int locationID, eLocale locale, eMode mode, eTimeOfDay timeOfDay, LevelSpec spec, float difficultyScale, MissionRewards rewards, LevelSpec.EnemyCreationSpec[] enemies)
 	{
-		m_stage = stage;
 		m_locationID = locationID;
-		m_locale = locale;
 		m_mode = mode;
-		m_timeOfDay = timeOfDay;
 		m_rewards = rewards;
 		m_levelSpec = Instantiate(spec) as LevelSpec;
 		m_levelSpec.transform.parent = transform;
