@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// The player's balances (credits, research points, zomberries, points), boosts, bonus items and
@@ -55,16 +54,12 @@ public class PlayerData15 : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Credits bought from the store, logged with the product and added to the server's inventory.
+	/// Credits bought from the store, also added to the server's inventory with the product.
 	/// </summary>
-	public void AwardIAPCredits(int credits, System.Enum product)
+	public void AwardIAPCredits(int credits, Purchases.eProduct product)
 	{
 		m_credits += credits;
-		PlayerInventory.Instance().ItemPurchased(PlayerInventory.TOKEN_CREDITS, credits, (Purchases.eProduct)product);
-		Dictionary<string, string> paramsDict = AnalyticsTracker.Instance().GetParamsDictionary();
-		paramsDict.Add("Product", product.ToString());
-		paramsDict.Add("Credits", credits.ToString());
-		AnalyticsTracker.Instance().LogEvent("IAPCreditsAwarded", paramsDict);
+		PlayerInventory.Instance().ItemPurchased(PlayerInventory.TOKEN_CREDITS, credits, product);
 	}
 
 	public void AwardResearchPoints(int researchPoints)
@@ -84,7 +79,7 @@ public class PlayerData15 : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The Adjust calls bring a balance in line with the server's.
+	/// The Adjust calls change a balance by an amount: a spend, or a correction to the server's.
 	/// </summary>
 	public void AdjustCredits(int amount)
 	{

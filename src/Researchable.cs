@@ -38,7 +38,7 @@ public class Researchable : MonoBehaviour
 	{
 		m_researchableNumber = researchableNumber;
 		m_researchPoints = researchPoints;
-		m_researchSeconds = researchMinutes * 60.0f;
+		m_researchSeconds = MathUtils.MinutesToSeconds(researchMinutes);
 		m_goldCost = goldCost;
 	}
 
