@@ -79,12 +79,12 @@ public class EquipmentResearchTests : SceneTest
 		return button.gameObject;
 	}
 
-	static GameObject Child(Component parent, string name)
+	static GameObject Child(GameObject parent, string name)
 	{
 		return GameObjectUtils.FindChildGameObject(parent.transform, name);
 	}
 
-	static void Click(Component parent, string button)
+	static void Click(GameObject parent, string button)
 	{
 		Child(parent, button).SendMessage("OnClick");
 	}
@@ -133,9 +133,10 @@ public class EquipmentResearchTests : SceneTest
 		node.AddComponent<UpgradeTreeNodeWidget>();
 	}
 
-	/// <summary>Dialogs, currency popups and the front end's screens, built once the database is.</summary>
+	/// <summary>After a frame for the database: dialogs, currency popups and the front end's screens.</summary>
 	FrontEndStateController AddFrontEnd()
 	{
+		Frames(1);
 		GameObject dialogs = Add("DialogManager");
 		DialogTests.AddYesNo(dialogs);
 		DialogTests.AddCharacter(dialogs);
@@ -248,37 +249,36 @@ public class EquipmentResearchTests : SceneTest
 	public void ResearchSpendsPointsOrPromptsRunsWithTimeAndFinishesAtOnceForZomberries()
 	{
 		AddWorld();
-		Frames(1);
 		FrontEndStateController frontEnd = AddFrontEnd();
 		PlayerData15.Instance().AwardResearchPoints(150);
 		PlayerData15.Instance().AwardZomberries(100, "test");
 		frontEnd.SetSelectedEquipment(m_m4);
 		frontEnd.PushScreen("UpgradeTreeScreen");
-		GameObject tree = Child(frontEnd, "Tree");
-		GameObject damage = Child(tree.transform, "Node0"), unlock = Child(tree.transform, "Node2");
+		GameObject tree = Child(frontEnd.gameObject, "Tree");
+		GameObject damage = Child(tree, "Node0"), unlock = Child(tree, "Node2");
 
-		Click(unlock.transform, "ResearchButton");
-		Assert.True(Child(GameCurrencyController.Instance(), "ResearchPointsPopup").active);
+		Click(unlock, "ResearchButton");
+		Assert.True(Child(GameCurrencyController.Instance().gameObject, "ResearchPointsPopup").active);
 		Assert.Equal(150, PlayerData15.Instance().GetNumResearchPoints());
 		GameCurrencyController.Instance().CloseAll();
 
-		Click(damage.transform, "ResearchButton");
+		Click(damage, "ResearchButton");
 		Assert.Equal(50, PlayerData15.Instance().GetNumResearchPoints());
 		Assert.Equal(Researchable.eState.RESEARCHING, m_damage.GetState());
 		Frames(5, 60f);
-		Assert.False(Child(damage.transform, "ResearchableState").active);
+		Assert.False(Child(damage, "ResearchableState").active);
 		Assert.Equal(0.5f, damage.GetComponentInChildren<UISlider>().sliderValue, 3);
-		Assert.Equal("00:05:00", Child(damage.transform, "LevelETALabel").GetComponent<UILabel>().text);
-		Assert.Equal("5", Child(damage.transform, "Price").GetComponent<UILabel>().text);
+		Assert.Equal("00:05:00", Child(damage, "LevelETALabel").GetComponent<UILabel>().text);
+		Assert.Equal("5", Child(damage, "Price").GetComponent<UILabel>().text);
 
-		Click(damage.transform, "ZomberriesButton");
+		Click(damage, "ZomberriesButton");
 		Assert.Equal(95, PlayerData15.Instance().GetNumZomberries());
 		Assert.Equal(Researchable.eState.UNLOCKED, m_damage.GetState());
 		Assert.Equal(1, m_m4.GetLevel());
 		Assert.Equal(Researchable.eState.RESEARCHABLE, m_accuracy.GetState());
 
 		PlayerData15.Instance().AwardResearchPoints(500);
-		Click(unlock.transform, "ResearchButton");
+		Click(unlock, "ResearchButton");
 		Frames(59, 60f);
 		Assert.False(m_database.IsOwned("M16"));
 		Frames(1, 60f);
@@ -290,33 +290,33 @@ public class EquipmentResearchTests : SceneTest
 	public void ResearchTreeShowsNodeStatesHelpOnceAndOpensTheUpgradeTreeOfANode()
 	{
 		AddWorld();
-		Frames(1);
 		FrontEndStateController frontEnd = AddFrontEnd();
 		PlayerData15.Instance().AwardResearchPoints(150);
 		frontEnd.PushScreen("ResearchTreeScreen");
 		Assert.True(DialogManager.Instance().IsShowing());
 		Assert.True(PettyData.Instance().m_playerHasSeenResearchHelp);
-		GameObject research = Child(frontEnd, "ResearchTreeScreen");
-		GameObject m4 = Child(research.transform, "M4"), m16 = Child(research.transform, "M16");
-		Assert.Equal(new[] { false, true, true, false }, new[] { "LockedState", "UnLockedState", "UpgradeAvailableState", "UpgradeUnavailableState" }.Select(s => Child(m4.transform, s).active));
-		Assert.Equal(new[] { true, false, false, false }, new[] { "LockedState", "UnLockedState", "UpgradeAvailableState", "UpgradeUnavailableState" }.Select(s => Child(m16.transform, s).active));
-		Assert.Equal("M16 rifle", Child(m16.transform, "Name").GetComponent<UILabel>().text);
+		GameObject research = Child(frontEnd.gameObject, "ResearchTreeScreen");
+		GameObject m4 = Child(research, "M4"), m16 = Child(research, "M16");
+		string[] states = { "LockedState", "UnLockedState", "UpgradeAvailableState", "UpgradeUnavailableState" };
+		Assert.Equal(new[] { false, true, true, false }, states.Select(s => Child(m4, s).active));
+		Assert.Equal(new[] { true, false, false, false }, states.Select(s => Child(m16, s).active));
+		Assert.Equal("M16 rifle", Child(m16, "Name").GetComponent<UILabel>().text);
 
-		Click(m4.transform, "Button");
+		Click(m4, "Button");
 		Assert.True(frontEnd.IsAtScreen("ResearchTreeScreen"));
 		DialogManager.Instance().CloseAll();
-		Click(m4.transform, "Button");
+		Click(m4, "Button");
 		Assert.True(frontEnd.IsAtScreen("UpgradeTreeScreen"));
-		GameObject upgrade = Child(frontEnd, "UpgradeTreeScreen");
-		Assert.True(Child(Child(upgrade.transform, "GunInfo").transform, "M4").active);
-		GameObject damage = Child(upgrade.transform, "Node0"), accuracy = Child(upgrade.transform, "Node1"), unlock = Child(upgrade.transform, "Node2");
-		Assert.True(Child(damage.transform, "Damage").active);
-		Assert.False(Child(damage.transform, "Accuracy").active);
-		Assert.False(Child(damage.transform, "EquipmentIcon").active);
-		Assert.True(Child(Child(accuracy.transform, "StatIcons").transform, "LockedState").active);
-		Assert.False(Child(unlock.transform, "StatIcons").active);
-		Assert.Equal("M16 rifle", Child(unlock.transform, "Name").GetComponent<UILabel>().text);
-		Assert.True(Child(Child(unlock.transform, "Icon").transform, "M16").active);
+		GameObject upgrade = Child(frontEnd.gameObject, "UpgradeTreeScreen");
+		Assert.True(Child(Child(upgrade, "GunInfo"), "M4").active);
+		GameObject damage = Child(upgrade, "Node0"), accuracy = Child(upgrade, "Node1"), unlock = Child(upgrade, "Node2");
+		Assert.True(Child(damage, "Damage").active);
+		Assert.False(Child(damage, "Accuracy").active);
+		Assert.False(Child(damage, "EquipmentIcon").active);
+		Assert.True(Child(Child(accuracy, "StatIcons"), "LockedState").active);
+		Assert.False(Child(unlock, "StatIcons").active);
+		Assert.Equal("M16 rifle", Child(unlock, "Name").GetComponent<UILabel>().text);
+		Assert.True(Child(Child(unlock, "Icon"), "M16").active);
 
 		upgrade.SendMessage("OnCancelClicked");
 		research.SendMessage("OnCancelClicked");
@@ -329,9 +329,8 @@ public class EquipmentResearchTests : SceneTest
 	public void UpgradeQuickLinkCountsSoldiersAndEquipmentWithUpgradesAndOpensTheFirst()
 	{
 		AddWorld();
-		Frames(1);
 		FrontEndStateController frontEnd = AddFrontEnd();
-		GameObject link = Add("UpgradeQuickLink", Child(frontEnd, "MainScreen"));
+		GameObject link = Add("UpgradeQuickLink", Child(frontEnd.gameObject, "MainScreen"));
 		UILabel counter = Add<UILabel>("MessageCounterLabel", link);
 		link.AddComponent<UpgradeQuickLinkWidget>();
 		SoldierData ready = SoldierRoster.Instance().CreateNewSoldier("Ready", 3, -1);
@@ -361,9 +360,8 @@ public class EquipmentResearchTests : SceneTest
 	public void HelicopterScreenShowsTheLittlebirdHelpOnceItIsOwned()
 	{
 		AddWorld();
-		Frames(1);
 		FrontEndStateController frontEnd = AddFrontEnd();
-		GameObject screen = Child(frontEnd, "HelicopterSelectScreen");
+		GameObject screen = Child(frontEnd.gameObject, "HelicopterSelectScreen");
 		frontEnd.PushScreen("HelicopterSelectScreen");
 		Assert.False(DialogManager.Instance().IsShowing());
 		screen.SendMessage("OnBackClicked");
@@ -380,13 +378,12 @@ public class EquipmentResearchTests : SceneTest
 	public void SoldierInfoFollowsTheSoldiersLocationAndTheSquadListPutsRecruitsLast()
 	{
 		AddWorld();
-		Frames(1);
 		FrontEndStateController frontEnd = AddFrontEnd();
 		SoldierData chunk = SoldierRoster.Instance().CreateNewSoldier("Chunk", 12, -1);
 		frontEnd.SetSelectedSoldier(chunk);
 		frontEnd.PushScreen("SoldierInfoScreen");
-		GameObject info = Child(frontEnd, "SoldierInfoScreen");
-		string[] shown() => new[] { "Name", "Level", "State" }.Select(s => Child(info.transform, s).GetComponentInChildren<UILabel>().text).ToArray();
+		GameObject info = Child(frontEnd.gameObject, "SoldierInfoScreen");
+		string[] shown() => new[] { "Name", "Level", "State" }.Select(s => Child(info, s).GetComponentInChildren<UILabel>().text).ToArray();
 		Assert.Equal(new[] { "Chunk", "12", "At Base" }, shown());
 		chunk.m_location = eSoldierLocation.ON_MISSION;
 		Frames(1);
