@@ -4,8 +4,8 @@
 /// </summary>
 public class BuildSettings
 {
-	public static bool g_useLocalisedStrings = false;
-	public static bool g_marketingBuild = false;
+	static bool g_useLocalisedStrings = false;
+	static bool g_marketingBuild = false;
 
 	public static bool IsRelease()
 	{

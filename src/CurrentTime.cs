@@ -5,23 +5,18 @@ using System;
 /// </summary>
 public class CurrentTime
 {
-	static double Since1970()
+	public static double GetCurrentTimeInSeconds()
 	{
 		return (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
 	}
 
-	public static double GetCurrentTimeInSeconds()
-	{
-		return Since1970();
-	}
-
 	public static double GetCurrentTimeInMinutes()
 	{
-		return Since1970() / 60.0;
+		return GetCurrentTimeInSeconds() / 60.0;
 	}
 
 	public static float GetCurrentTimeInDays()
 	{
-		return (float)(Since1970() / 86400.0);
+		return (float)(GetCurrentTimeInSeconds() / 86400.0);
 	}
 }
