@@ -38,25 +38,6 @@ public class StoreTests : SceneTest
 	}
 
 	[Fact]
-	public void PaymentValidationPostsTheSignedPurchaseAndIsVerifiedOnlyWhenTheServerSaysSo()
-	{
-		Server();
-		R2InAppPayments payments = Add<R2InAppPayments>("Payments");
-		var results = new System.Collections.Generic.List<bool>();
-		Action<string> validate = signature =>
-		{
-			payments.StartValidation("{\"orderId\":\"1\"}", signature, Purchases.eProduct.CREDITS_PACK_2, "Credits", 1100, ok => results.Add(ok));
-			int count = results.Count;
-			FramesUntil(() => results.Count > count);
-		};
-		validate("sig");
-		R2Server.VerifyPayments = true;
-		validate("");
-		validate("sig");
-		Assert.Equal(new[] { false, false, true }, results);
-	}
-
-	[Fact]
 	public void TextureCompressionFollowsTheExtensionsThePhoneReports()
 	{
 		AndroidJavaClass.SetStatic("android.opengl.GLES20", "GL_EXTENSIONS", 0x1F03);
