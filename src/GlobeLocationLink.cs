@@ -24,11 +24,4 @@ public class GlobeLocationLink : MonoBehaviour
 	{
 		GlobeInfectionLineRenderer.Instance().RemoveLine(this);
 	}
-
-	public void SetInfectionLevels(float levelA, float levelB)
-	{
-		m_infectionLevelA = levelA;
-		m_infectionLevelB = levelB;
-		GlobeInfectionLineRenderer.Instance().AddDirtyLine(this);
-	}
 }

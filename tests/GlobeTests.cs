@@ -6,7 +6,7 @@ using Xunit;
 public class GlobeTests : SceneTest
 {
 	/// <summary>The globe's data: named locations on the globe's surface, 30 degrees of longitude apart, under one controller.</summary>
-	static GlobeLocationData[] Locations(params string[] names)
+	internal static GlobeLocationData[] Locations(params string[] names)
 	{
 		GameObject data = Add("GlobeData");
 		GlobeLocationData[] locations = new GlobeLocationData[names.Length];
@@ -121,7 +121,7 @@ public class GlobeTests : SceneTest
 		GlobeLocationLink link = Add<GlobeLocationLink>(a.name + "-" + b.name);
 		link.m_locationA = a;
 		link.m_locationB = b;
-		link.SetInfectionLevels(levelA, 0f);
+		link.m_infectionLevelA = levelA;
 		return link;
 	}
 
@@ -147,13 +147,13 @@ public class GlobeTests : SceneTest
 		Assert.True(meshes[2].renderer.enabled);
 
 		cities[2].m_hasZomPod = true;
-		cut.SetInfectionLevels(0.25f, 0f);
+		GlobeInfectionLineRenderer.Instance().AddDirtyLine(cut);
 		Frames(1);
 		Assert.Equal(20, meshes[1].mesh.triangles.Max() + 1);
 		Assert.False(meshes[2].renderer.enabled);
 	}
 
-	static GlobeController GlobeCamera()
+	internal static GlobeController GlobeCamera()
 	{
 		Add<Globe>("Globe");
 		return Add<GlobeController>("GlobeCamera");
@@ -174,7 +174,7 @@ public class GlobeTests : SceneTest
 		return helicopters;
 	}
 
-	static GlobeSideMissionData SideMission(int locationID)
+	internal static GlobeSideMissionData SideMission(int locationID)
 	{
 		GameObject missions = Add("SideMissions");
 		GlobeSideMissionData mission = Add<GlobeSideMissionData>("Escort", missions);
@@ -337,15 +337,8 @@ public class GlobeTests : SceneTest
 		GameObject dialogs = Add("Dialogs");
 		DialogTests.AddYesNo(dialogs);
 		CharacterDialog brief = DialogTests.AddCharacter(dialogs);
-		GameObject contract = Add("SideMissionDialog", dialogs);
-		foreach (string child in new[] { "CanAcceptState", "ViewOnlyState", "TimeLabel", "LocationLabel", "BriefingLabel" })
-			Add<UILabel>(child, contract);
-		GameObject rewards = Add("Rewards", contract);
-		foreach (string label in new[] { "CreditsLabel", "ResearchPointsLabel", "ZomberriesLabel" })
-			Add<UILabel>(label, rewards);
-		rewards.AddComponent<MissionRewardsDetailsWidget>();
+		GameObject contract = MissionControlTests.AddSideMissionDialog(dialogs).gameObject;
 		contract.active = false;
-		contract.AddComponent<SideMissionDetailsDialog>();
 		DialogManager manager = dialogs.AddComponent<DialogManager>();
 		FENarrativeDirector director = Add<FENarrativeDirector>("Narrative");
 		director.m_secondsBetweenMessages = 0f;

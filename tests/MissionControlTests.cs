@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -7,8 +8,8 @@ public class MissionControlTests : SceneTest
 	PlayerData15 m_player;
 	GameObject m_currency;
 
-	/// <summary>Time, the player's purse, the currency popups and the dialogs.</summary>
-	void AddWorld()
+	/// <summary>Each test's world: time, the player's purse, the currency popups and the dialogs.</summary>
+	public MissionControlTests()
 	{
 		Add<AnalyticsTracker>("Analytics");
 		Add<GameStateDataController>("GameState");
@@ -51,7 +52,6 @@ public class MissionControlTests : SceneTest
 	[Fact]
 	public void MessagesButtonCountsAndShowsTheNewestFirstUntilNoneRemain()
 	{
-		AddWorld();
 		MessageData messages = Add<MessageData>("Messages");
 		UIButtonMessage button = Add<UIButtonMessage>("MessagesButton");
 		UILabel count = Add<UILabel>("Count", button.gameObject);
@@ -82,14 +82,12 @@ public class MissionControlTests : SceneTest
 	[Fact]
 	public void BuildButtonOpensTheBuildScreenAndAPaidBuildFinishesAtOnce()
 	{
-		AddWorld();
 		GameObject frontEnd = Add("FrontEnd");
 		Add("MissionScreen", frontEnd);
 		Add("BuildScreen", frontEnd).active = false;
 		frontEnd.AddComponent<FrontEndStateController>();
-		GlobeLocationData kabul = Add<GlobeLocationData>("Kabul", Add("Globe"));
+		GlobeLocationData kabul = GlobeTests.Locations("Kabul")[0];
 		GlobeTowerLocationData site = kabul.gameObject.AddComponent<GlobeTowerLocationData>();
-		kabul.transform.parent.gameObject.AddComponent<GlobeDataController>();
 		TowerLocationDataController towers = Add<TowerLocationDataController>("Towers");
 		GameObject widget = Add("BuildButtonWidget");
 		Add("BuildButton_Available", widget);
@@ -125,11 +123,9 @@ public class MissionControlTests : SceneTest
 	[Fact]
 	public void TimeAcceleratorRunsWhileHeldAndTheEmptyBarIsRefilledForZomberries()
 	{
-		AddWorld();
 		GameObject audio = Add("Audio");
 		audio.active = false;
-		GeneralAudioManager sounds = audio.AddComponent<GeneralAudioManager>();
-		sounds.m_clips = new[] { new AudioClip("TimeBar", 2f) };
+		audio.AddComponent<GeneralAudioManager>().m_clips = new[] { new AudioClip("TimeBar", 2f) };
 		audio.active = true;
 		AudioSource timeBarSound = audio.GetComponent<AudioSource>();
 		TimeData time = TimeData.Instance();
@@ -178,7 +174,7 @@ public class MissionControlTests : SceneTest
 		Assert.Equal(1f, bar.sliderValue);
 	}
 
-	static SideMissionDetailsDialog AddSideMissionDialog(GameObject parent)
+	internal static SideMissionDetailsDialog AddSideMissionDialog(GameObject parent)
 	{
 		GameObject go = Add("SideMissionDialog", parent);
 		foreach (string child in new[] { "CanAcceptState", "ViewOnlyState", "TimeLabel", "LocationLabel", "BriefingLabel" })
@@ -193,26 +189,20 @@ public class MissionControlTests : SceneTest
 	[Fact]
 	public void SideMissionDialogShowsTheContractAndTurnsViewOnlyWhenItRunsOutUnassigned()
 	{
-		AddWorld();
-		GlobeLocationData lagos = Add<GlobeLocationData>("Lagos", Add("Globe"));
-		lagos.m_locationName = "Lagos";
+		GlobeLocationData lagos = GlobeTests.Locations("Lagos")[0];
 		lagos.m_sideMissionID = 0;
 		lagos.m_helicopterID = 2;
-		lagos.transform.parent.gameObject.AddComponent<GlobeDataController>();
-		GlobeSideMissionData mission = Add<GlobeSideMissionData>("Mayor", Add("SideMissions"));
-		mission.m_description = "Rescue the mayor";
+		GlobeSideMissionData mission = GlobeTests.SideMission(0);
 		mission.m_rewards.m_credits = 1500;
-		mission.m_locationID = 0;
 		mission.m_remainingTime = 10f;
-		mission.transform.parent.gameObject.AddComponent<GlobeSideMissionDataController>();
 		SideMissionDetailsDialog dialog = AddSideMissionDialog(null);
 		GameObject go = dialog.gameObject, accept = Find(go, "CanAcceptState"), viewOnly = Find(go, "ViewOnlyState");
-		System.Collections.Generic.List<bool> answers = new System.Collections.Generic.List<bool>();
+		List<bool> answers = new List<bool>();
 
 		dialog.Init(lagos, answers.Add);
 		Frames(1);
 		Assert.Equal("LAGOS", Text(go, "LocationLabel"));
-		Assert.Equal("Rescue the mayor", Text(go, "BriefingLabel"));
+		Assert.Equal("Escort the scientists out.", Text(go, "BriefingLabel"));
 		Assert.Equal("1,500", Text(go, "CreditsLabel"));
 		Assert.Equal("00:00:10", Text(go, "TimeLabel"));
 		Assert.True(accept.active && !viewOnly.active);
@@ -253,17 +243,13 @@ public class MissionControlTests : SceneTest
 	[Fact]
 	public void HelicopterEntryBuysForAnEmptyOutpostAndReplacesWithTheTradeIn()
 	{
-		AddWorld();
 		Add<SoldierRoster>("SoldierRoster");
 		Add<HelicopterDataController>("Helicopters");
 		GameObject database = Add("EquipmentDatabase");
 		Equipment littlebird = AddHelicopter("Littlebird", database, 0, 0);
 		Equipment huey = AddHelicopter("Huey", database, 450, 4);
 		database.AddComponent<EquipmentDatabase>();
-		GameObject location = Add("Outpost", Add("Globe"));
-		location.AddComponent<GlobeLocationData>();
-		location.transform.parent.gameObject.AddComponent<GlobeDataController>();
-		GlobeOutPostTowerData outpost = Add<GlobeTowerData>("Tower", location).gameObject.AddComponent<GlobeOutPostTowerData>();
+		GlobeOutPostTowerData outpost = Add<GlobeTowerData>("Tower", GlobeTests.Locations("Outpost")[0].gameObject).gameObject.AddComponent<GlobeOutPostTowerData>();
 		GameObject frontEnd = Add("FrontEnd");
 		foreach (string screen in new[] { "MissionScreen", "HelicopterSelectScreen", "SquadSelectScreen", "OutPostControlScreen" })
 			Add(screen, frontEnd).active = screen == "MissionScreen";
@@ -317,26 +303,16 @@ public class MissionControlTests : SceneTest
 	MissionScreen m_screen;
 	FrontEndStateController m_screens;
 
-	/// <summary>The mission screen over a globe of locations a quarter turn apart.</summary>
+	/// <summary>The mission screen over the globe's locations.</summary>
 	GlobeLocationData[] AddMissionControl(params string[] names)
 	{
-		AddWorld();
 		Add<MusicManager>("Music");
 		Add<PettyData>("PettyData");
 		Add<InGameProgressionData>("Progression");
 		Add<HelicopterDataController>("Helicopters");
-		GameObject data = Add("GlobeData");
-		GlobeLocationData[] locations = new GlobeLocationData[names.Length];
-		for (int i = 0; i < names.Length; i++)
-		{
-			locations[i] = Add<GlobeLocationData>(names[i], data);
-			locations[i].m_locationName = names[i];
-			locations[i].transform.position = Quaternion.Euler(0, i * 90, 0) * Vector3.forward * 100f;
-		}
-		data.AddComponent<GlobeDataController>();
+		GlobeLocationData[] locations = GlobeTests.Locations(names);
 		Add<OutbreakDataController>("Outbreaks");
-		Add<Globe>("Globe");
-		Add<GlobeController>("GlobeCamera").m_grid = Add("Grid");
+		GlobeTests.GlobeCamera().m_grid = Add("Grid");
 		Add<FENarrativeDirector>("Narrative").m_tutorialMessages = new[] { "Tip" };
 		GameObject frontEnd = Add("FrontEnd");
 		GameObject screen = Add("MissionScreen", frontEnd);
@@ -424,7 +400,7 @@ public class MissionControlTests : SceneTest
 	{
 		GlobeLocationData[] cities = AddMissionControl("Outpost", "Paris", "Rome", "Lima");
 		AddSideMissionDialog(DialogManager.Instance().gameObject).gameObject.active = false;
-		Add<GlobeSideMissionData>("Contract", Add("SideMissions")).transform.parent.gameObject.AddComponent<GlobeSideMissionDataController>();
+		GlobeTests.SideMission(1);
 		cities[0].gameObject.AddComponent<GlobeTowerLocationData>();
 		Add<TowerLocationDataController>("Towers");
 		GlobeTowerData tower = Add<GlobeTowerData>("Tower", cities[0].gameObject);
