@@ -24,15 +24,14 @@ public class GlobeOutPostTowerData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A new helicopter from the equipment's prefab. One already here is replaced, and its selling
-	/// price paid back.
+	/// A new helicopter from the equipment's prefab. One already here is replaced (its selling price
+	/// is taken off the new one's cost by the buyer).
 	/// </summary>
 	public HelicopterData CreateHelicopter(Equipment equipment)
 	{
 		HelicopterData current = GetHelicopter();
 		if (current != null)
 		{
-			PlayerData15.Instance().AwardCredits(EquipmentDatabase.Instance().FindEquipment(current.GetEquipmentID()).GetSellingPrice());
 			HelicopterDataController.Instance().RemoveHelicopter(current);
 		}
 		return HelicopterDataController.Instance().CreateHelicopter(equipment.GetComponent<HelicopterEquipment>().m_helicopterDataPrefab, equipment.name, GetLocationID());

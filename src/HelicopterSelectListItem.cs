@@ -141,10 +141,11 @@ class HelicopterSelectListItem : MonoBehaviour
     void OnConfirmDestroyHelicopter( bool yes )
     {
         // Declining, or a failed spend, pops the screen instead of leaving the player here.
-        if ( yes && GameCurrencyController.Instance().SpendCredits(m_equipment.m_cost,"Replaced helicopter") )
+        GlobeOutPostTowerData outpost =  FrontEndStateController.Instance().GetSelectedTower().GetComponent<GlobeOutPostTowerData>();
+        int sellValueOfCurrentHeli = EquipmentDatabase.Instance().FindEquipment( outpost.GetHelicopter().GetEquipmentID() ).GetSellingPrice();
+        if ( yes && GameCurrencyController.Instance().SpendCredits(m_equipment.m_cost - sellValueOfCurrentHeli,"Replaced helicopter") )
         {
             // Actually purchase the helicopter 
-            GlobeOutPostTowerData outpost =  FrontEndStateController.Instance().GetSelectedTower().GetComponent<GlobeOutPostTowerData>();
             CreateHelicopter(outpost);
         }
         else

@@ -283,14 +283,14 @@ public class MissionControlTests : SceneTest
 		Assert.True(Find(m_currency, "CreditsPopup").active);
 		Assert.False(DialogManager.Instance().IsShowing());
 
-		m_player.AwardCredits(500);
+		m_player.AwardCredits(445);
 		item.SendMessage("OnBuyClicked");
 		Assert.Equal("Are you sure you want to replace the current helicopter for $10?", Text(m_yesNo, "MessageLabel"));
 		Click(m_yesNo, "NoButton");
 		Assert.True(screens.IsAtScreen("MissionScreen"));
 		item.SendMessage("OnBuyClicked");
 		Click(m_yesNo, "YesButton");
-		Assert.Equal(60, m_player.GetNumCredits());
+		Assert.Equal(5, m_player.GetNumCredits());
 		Assert.Equal("Huey", outpost.GetHelicopter().GetEquipmentID());
 		Assert.Equal(1, HelicopterDataController.Instance().GetNumHelicopters());
 		Assert.True(screens.IsAtScreen("SquadSelectScreen"));
