@@ -26,8 +26,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 
-		public T[] GetComponents<T>() where T : class { return m_gameObject.GetComponents<T>(); }
-
 		public T GetComponentInChildren<T>() where T : class { return m_gameObject.GetComponentInChildren<T>(); }
 
 		public T[] GetComponentsInChildren<T>() where T : class { return m_gameObject.GetComponentsInChildren<T>(); }
@@ -41,10 +39,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
 
 		public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
-
-		public void BroadcastMessage(string methodName, object value) { m_gameObject.BroadcastMessage(methodName, value); }
-
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, value, options); }
 
 		/// <summary>Called once a frame while its object is live; behaviours override it.</summary>
 		internal virtual void EngineUpdate() { }
@@ -161,8 +155,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }

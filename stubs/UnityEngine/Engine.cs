@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: the player's frame loop. The host (the example or a test) calls
 // Engine.Step for each frame, queues key presses and registers resources; this is the host's side.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -10,11 +9,10 @@ namespace UnityEngine
 	{
 		static readonly List<GameObject> s_objects = new List<GameObject>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-		static readonly List<KeyValuePair<Object, float>> s_toDestroy = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> s_toDestroy = new List<Object>();
 		internal static readonly Dictionary<string, Object> s_resources = new Dictionary<string, Object>();
 		internal static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_keysQueued = new HashSet<KeyCode>();
-		static readonly Dictionary<string, Action> s_levels = new Dictionary<string, Action>();
 		internal static string s_levelToLoad;
 
 		/// <summary>Set by Application.Quit: the host's loop ends.</summary>
@@ -29,7 +27,6 @@ namespace UnityEngine
 			s_resources.Clear();
 			s_keysDown.Clear();
 			s_keysQueued.Clear();
-			s_levels.Clear();
 			s_levelToLoad = null;
 			Application.loadedLevelName = "";
 			QuitRequested = false;
@@ -48,9 +45,6 @@ namespace UnityEngine
 		}
 
 		public static void RegisterResource(string path, Object asset) { s_resources[path] = asset; }
-
-		/// <summary>Builds the level's objects when Application.LoadLevel loads it.</summary>
-		public static void RegisterLevel(string name, Action build) { s_levels[name] = build; }
 
 		/// <summary>The key is down during the next frame.</summary>
 		public static void PressKey(KeyCode key) { s_keysQueued.Add(key); }
@@ -92,8 +86,6 @@ namespace UnityEngine
 				if (go.transform.parent == null && !go.m_keepOnLoad)
 					DestroyNow(go);
 			Application.loadedLevelName = name;
-			if (s_levels.TryGetValue(name, out Action build))
-				build();
 			SendToAll("OnLevelWasLoaded", null);
 		}
 
@@ -114,18 +106,18 @@ namespace UnityEngine
 			return list;
 		}
 
-		internal static void QueueDestroy(Object obj, float delay)
+		internal static void QueueDestroy(Object obj)
 		{
 			if (!ReferenceEquals(obj, null))
-				s_toDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+				s_toDestroy.Add(obj);
 		}
 
 		static void DestroyDue()
 		{
-			List<KeyValuePair<Object, float>> due = s_toDestroy.FindAll(p => p.Value <= Time.time);
-			s_toDestroy.RemoveAll(p => p.Value <= Time.time);
-			foreach (KeyValuePair<Object, float> p in due)
-				DestroyNow(p.Key);
+			List<Object> due = new List<Object>(s_toDestroy);
+			s_toDestroy.Clear();
+			foreach (Object obj in due)
+				DestroyNow(obj);
 		}
 
 		static void DestroyNow(Object obj)

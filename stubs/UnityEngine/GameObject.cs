@@ -14,8 +14,6 @@ namespace UnityEngine
 		internal bool m_keepOnLoad;
 		Transform m_transform;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -25,8 +23,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_transform; } }
-
-		public GameObject gameObject { get { return this; } }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
@@ -104,35 +100,30 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>() where T : class { return Collect<T>(false, true); }
-
 		public T GetComponentInChildren<T>() where T : class
 		{
-			T[] all = Collect<T>(true, false);
+			T[] all = GetComponentsInChildren<T>(false);
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		public T[] GetComponentsInChildren<T>() where T : class { return Collect<T>(true, false); }
+		public T[] GetComponentsInChildren<T>() where T : class { return GetComponentsInChildren<T>(false); }
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class { return Collect<T>(true, includeInactive); }
-
-		T[] Collect<T>(bool children, bool includeInactive) where T : class
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class
 		{
 			List<T> found = new List<T>();
-			Collect(found, children, includeInactive);
+			Collect(found, includeInactive);
 			return found.ToArray();
 		}
 
-		void Collect<T>(List<T> found, bool children, bool includeInactive) where T : class
+		void Collect<T>(List<T> found, bool includeInactive) where T : class
 		{
 			if (!includeInactive && !m_active)
 				return;
 			foreach (Component c in m_components)
 				if (c is T t && !c.m_destroyed)
 					found.Add(t);
-			if (children)
-				foreach (Transform child in m_transform.Children())
-					child.gameObject.Collect(found, true, includeInactive);
+			foreach (Transform child in m_transform.Children())
+				child.gameObject.Collect(found, includeInactive);
 		}
 
 		public void SendMessage(string methodName) { Send(methodName, null, false, SendMessageOptions.RequireReceiver); }

@@ -33,9 +33,7 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		/// <summary>Removed at the end of the frame.</summary>
-		public static void Destroy(Object obj) { Engine.QueueDestroy(obj, 0f); }
-
-		public static void Destroy(Object obj, float delay) { Engine.QueueDestroy(obj, delay); }
+		public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
 
 		public static Object Instantiate(Object original)
 		{

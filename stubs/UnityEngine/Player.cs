@@ -30,7 +30,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Escape, Return, Space, Menu }
+	public enum KeyCode { Escape }
 
 	public static class Input
 	{
@@ -80,9 +80,9 @@ namespace UnityEngine
 		public LocationInfo lastData { get { return status == LocationServiceStatus.Running ? m_fix : new LocationInfo(); } }
 	}
 
-	public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }
+	public enum RuntimePlatform { Android }
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -99,7 +99,7 @@ namespace UnityEngine
 		/// <summary>The level loaded last.</summary>
 		public static string loadedLevelName { get; internal set; } = "";
 
-		/// <summary>At the end of the frame the scene empties but for the objects kept with DontDestroyOnLoad, the host builds the level (Engine.RegisterLevel), and every object is sent OnLevelWasLoaded.</summary>
+		/// <summary>At the end of the frame the scene empties but for the objects kept with DontDestroyOnLoad, and every object is sent OnLevelWasLoaded.</summary>
 		public static void LoadLevel(string name) { Engine.s_levelToLoad = name; }
 
 		/// <summary>A folder the host chooses (Engine.Reset).</summary>
@@ -181,22 +181,17 @@ namespace UnityEngine
 	/// <summary>Assets the host registered by path (Engine.RegisterResource), else the text files the game ships under Resources/ (embedded in its assembly as "Resources/path").</summary>
 	public static class Resources
 	{
-		public static Object Load(string path)
-		{
-			if (Engine.s_resources.TryGetValue(path, out Object o))
-				return o;
-			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				using (Stream s = a.IsDynamic ? null : a.GetManifestResourceStream("Resources/" + path))
-					if (s != null)
-						return new TextAsset(new StreamReader(s).ReadToEnd());
-			}
-			return null;
-		}
-
 		public static Object Load(string path, Type type)
 		{
-			Object o = Load(path);
+			if (!Engine.s_resources.TryGetValue(path, out Object o))
+			{
+				foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+				{
+					using (Stream s = a.IsDynamic ? null : a.GetManifestResourceStream("Resources/" + path))
+						if (s != null)
+							o = new TextAsset(new StreamReader(s).ReadToEnd());
+				}
+			}
 			return o != null && type.IsInstanceOfType(o) ? o : null;
 		}
 
@@ -223,8 +218,6 @@ namespace UnityEngine
 
 		/// <summary>From min up to but not including max.</summary>
 		public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
-
-		public static float Range(float min, float max) { return min + (float)s_random.NextDouble() * (max - min); }
 	}
 
 	/// <summary>The editor's drawing aids: nothing is drawn on a phone.</summary>

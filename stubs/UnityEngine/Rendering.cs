@@ -123,14 +123,8 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		readonly Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
-		string m_default;
 
-		public void AddClip(AnimationClip clip, string name)
-		{
-			m_states[name] = new AnimationState { name = name, length = clip.length };
-			if (m_default == null)
-				m_default = name;
-		}
+		public void AddClip(AnimationClip clip, string name) { m_states[name] = new AnimationState { name = name, length = clip.length }; }
 
 		public AnimationState this[string name] { get { return m_states.TryGetValue(name, out AnimationState s) ? s : null; } }
 
@@ -144,8 +138,6 @@ namespace UnityEngine
 				return false;
 			}
 		}
-
-		public bool Play() { return m_default != null && Play(m_default); }
 
 		public bool Play(string name)
 		{

@@ -41,8 +41,6 @@ namespace UnityEngine
 				value.m_children.Add(this);
 		}
 
-		public Transform root { get { return m_parent == null ? this : m_parent.root; } }
-
 		public int childCount { get { return m_children.Count; } }
 
 		public Transform GetChild(int index) { return m_children[index]; }
@@ -96,8 +94,6 @@ namespace UnityEngine
 			get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
 			set { localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
-
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
