@@ -2,7 +2,6 @@
 // Start, Update, OnDisable and OnDestroy calls and coroutines.
 using System;
 using System.Collections;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -143,13 +142,9 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			MethodInfo m = Messages.Find(GetType(), methodName);
-			object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
-			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
+			return Engine.StartCoroutine(this, (IEnumerator)Messages.Find(GetType(), methodName).Invoke(this, null), methodName);
 		}
 
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }

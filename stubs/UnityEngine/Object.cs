@@ -35,15 +35,11 @@ namespace UnityEngine
 		/// <summary>Removed at the end of the frame.</summary>
 		public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
 
+		/// <summary>Copies a GameObject, or the GameObject of a component and returns the copy's component.</summary>
 		public static Object Instantiate(Object original)
 		{
-			if (original is GameObject go)
-				return GameObject.Copy(go, null);
-			if (original is Component c)
-				return GameObject.Copy(c.gameObject, c);
-			Object copy = (Object)original.MemberwiseClone();
-			copy.m_destroyed = false;
-			return copy;
+			Component c = original as Component;
+			return GameObject.Copy(c != null ? c.gameObject : (GameObject)original, c);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -82,13 +78,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The object (with its hierarchy) stays when a level loads.</summary>
-		public static void DontDestroyOnLoad(Object obj)
-		{
-			if (obj is GameObject go)
-				go.m_keepOnLoad = true;
-			else if (obj is Component c)
-				c.gameObject.m_keepOnLoad = true;
-		}
+		public static void DontDestroyOnLoad(Object obj) { ((GameObject)obj).m_keepOnLoad = true; }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

@@ -115,24 +115,24 @@ namespace UnityEngine
 		public int refreshRate;
 	}
 
-	/// <summary>The phone's screen; the host may set other figures.</summary>
+	/// <summary>The phone's screen.</summary>
 	public static class Screen
 	{
-		public static int width { get; set; } = 800;
-		public static int height { get; set; } = 480;
-		public static float dpi { get; set; } = 240f;
+		public static int width { get; } = 800;
+		public static int height { get; } = 480;
+		public static float dpi { get; } = 240f;
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 	}
 
-	/// <summary>What the phone reports about itself; the host may set other answers.</summary>
+	/// <summary>What the phone reports about itself.</summary>
 	public static class SystemInfo
 	{
-		public static string deviceModel { get; set; } = "Phone";
-		public static string graphicsDeviceName { get; set; } = "GPU";
-		public static string graphicsDeviceVendor { get; set; } = "Vendor";
-		public static int graphicsMemorySize { get; set; } = 256;
-		public static int processorCount { get; set; } = 2;
-		public static int systemMemorySize { get; set; } = 1024;
+		public static string deviceModel { get; } = "Phone";
+		public static string graphicsDeviceName { get; } = "GPU";
+		public static string graphicsDeviceVendor { get; } = "Vendor";
+		public static int graphicsMemorySize { get; } = 256;
+		public static int processorCount { get; } = 2;
+		public static int systemMemorySize { get; } = 1024;
 	}
 
 	public static class QualitySettings

@@ -44,11 +44,9 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
-
 		public Material(string name) { this.name = name; }
 
-		public void SetColor(string propertyName, Color color) { m_colors[propertyName] = color; }
+		public void SetColor(string propertyName, Color color) { }
 	}
 
 	public class Mesh : Object
