@@ -29,7 +29,7 @@ public class MiniJSON
 		}
 	}
 
-	/// <summary>Writes dictionaries, lists, strings, numbers, bools and null; anything else as its ToString.</summary>
+	/// <summary>Writes dictionaries, lists, strings, numbers, bools and null.</summary>
 	public static string JsonEncode(object json)
 	{
 		using (MemoryStream stream = new MemoryStream())
@@ -81,9 +81,9 @@ public class MiniJSON
 		{
 			writer.WriteNullValue();
 		}
-		else if (value is string || value is char || value is Enum)
+		else if (value is string)
 		{
-			writer.WriteStringValue(value.ToString());
+			writer.WriteStringValue((string)value);
 		}
 		else if (value is bool)
 		{
@@ -110,47 +110,15 @@ public class MiniJSON
 		}
 		else if (value is float)
 		{
-			WriteNumber(writer, (float)value);
+			writer.WriteNumberValue((float)value);
 		}
 		else if (value is double)
 		{
-			WriteNumber(writer, (double)value);
-		}
-		else if (value is decimal)
-		{
-			writer.WriteNumberValue((decimal)value);
-		}
-		else if (value is IConvertible && value.GetType().IsPrimitive)
-		{
-			writer.WriteNumberValue(Convert.ToDecimal(value));
+			writer.WriteNumberValue((double)value);
 		}
 		else
 		{
-			writer.WriteStringValue(value.ToString());
-		}
-	}
-
-	static void WriteNumber(Utf8JsonWriter writer, float value)
-	{
-		if (float.IsNaN(value) || float.IsInfinity(value))
-		{
-			writer.WriteNullValue();
-		}
-		else
-		{
-			writer.WriteNumberValue(value);
-		}
-	}
-
-	static void WriteNumber(Utf8JsonWriter writer, double value)
-	{
-		if (double.IsNaN(value) || double.IsInfinity(value))
-		{
-			writer.WriteNullValue();
-		}
-		else
-		{
-			writer.WriteNumberValue(value);
+			writer.WriteNumberValue(Convert.ToInt64(value));
 		}
 	}
 }

@@ -9,9 +9,8 @@
 //                  cost or cost_currency missing).
 //   POST players   {"name":s} -> 200 {"token":s,"name":s}: registers a player, new token each time.
 //   GET  players/TOKEN/regions -> 200 {"regions":[regionId,...]}: regions where the player has a score.
-//   GET  players/TOKEN/inventory -> 200 {"balances":{item:number,...}}
 //   POST players/TOKEN/inventory/purchase {"item":s,"amount":n,...} -> 200 {"balances":{...}}
-//                  adds amount (>= 0; 0 just reads) to the item; other fields (currency, price) are
+//                  adds amount (0 just reads) to the item; other fields (currency, price) are
 //                  ignored. The balances always hold the item named, 0 if never bought.
 //   POST players/TOKEN/inventory/consume {"item":s,"amount":n} -> 200 {"balances":{...}}, or
 //                  409 {"error":"insufficient balance","balances":{...}} and no change.
@@ -19,9 +18,8 @@
 //                  -> 200 {"id":REGION,"scores":[entry,...],"player":entry or null}
 //                  entry = {"rank":n,"token":s,"name":s,"score":n[,"lng":n,"lat":n]}, best first;
 //                  "player" is that player's entry (even outside the limit). Regions are flat ids:
-//                  a score counts only in the region it was submitted to.
-//   POST leaderboards/REGION {"token":s,"score":n[,"lng":n,"lat":n]} -> 200 the leaderboard as
-//                  above with "player" the submitter. A player keeps their best score per region.
+//                  a score counts only in the region it was submitted to (SubmitScore). A player
+//                  keeps their best score per region.
 //   GET or POST updates -> 200 the oldest grant queued by QueueUpdate (handed out once), else {}.
 //                  The body (the device's report) is kept for LastReport.
 // Unknown routes answer 404 {"error":s}. Tokens need not be registered for inventory or scores.
@@ -225,30 +223,14 @@ public class R2Server
 			}
 			return Table("regions", regions);
 		}
-		if (route == "players" && parts.Length == 3 && parts[2] == "inventory" && !post)
-		{
-			return Inventory(parts[1], null, body, ref status);
-		}
 		if (route == "players" && parts.Length == 4 && parts[2] == "inventory" && post && (parts[3] == "purchase" || parts[3] == "consume"))
 		{
 			return Inventory(parts[1], parts[3], body, ref status);
 		}
-		if (route == "leaderboards" && parts.Length == 2)
+		if (route == "leaderboards" && parts.Length == 2 && !post)
 		{
-			string player = query["player"];
-			if (post)
-			{
-				if (body == null || !(body["token"] is string) || !(body["score"] is double))
-				{
-					status = 400;
-					return Error("token and score needed");
-				}
-				player = (string)body["token"];
-				bool hasPlace = body["lng"] is double && body["lat"] is double;
-				AddScore(parts[1], player, (long)(double)body["score"], hasPlace ? (float)(double)body["lng"] : float.NaN, hasPlace ? (float)(double)body["lat"] : float.NaN);
-			}
 			int limit;
-			return Leaderboard(parts[1], player, int.TryParse(query["limit"], out limit) ? limit : int.MaxValue);
+			return Leaderboard(parts[1], query["player"], int.TryParse(query["limit"], out limit) ? limit : int.MaxValue);
 		}
 		if (route == "updates" && parts.Length == 1)
 		{
@@ -271,7 +253,7 @@ public class R2Server
 		return Table("verified", VerifyPayments && signed);
 	}
 
-	/// <summary>action is null (read), "purchase" or "consume".</summary>
+	/// <summary>action is "purchase" or "consume".</summary>
 	static object Inventory(string token, string action, Hashtable body, ref int status)
 	{
 		Dictionary<string, double> items;
@@ -280,24 +262,16 @@ public class R2Server
 			items = new Dictionary<string, double>();
 			g_balances[token] = items;
 		}
-		if (action != null)
+		string item = (string)body["item"];
+		double amount = (double)body["amount"];
+		double balance;
+		items.TryGetValue(item, out balance);
+		if (action == "consume" && balance < amount)
 		{
-			string item = body != null ? body["item"] as string : null;
-			if (string.IsNullOrEmpty(item) || !(body["amount"] is double) || (double)body["amount"] < 0.0)
-			{
-				status = 400;
-				return Error("item and a non-negative amount needed");
-			}
-			double amount = (double)body["amount"];
-			double balance;
-			items.TryGetValue(item, out balance);
-			if (action == "consume" && balance < amount)
-			{
-				status = 409;
-				return Table("error", "insufficient balance", "balances", Balances(items));
-			}
-			items[item] = action == "purchase" ? balance + amount : balance - amount;
+			status = 409;
+			return Table("error", "insufficient balance", "balances", Balances(items));
 		}
+		items[item] = action == "purchase" ? balance + amount : balance - amount;
 		return Table("balances", Balances(items));
 	}
 
