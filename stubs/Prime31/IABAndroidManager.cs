@@ -24,6 +24,8 @@ public class IABAndroidManager : MonoBehaviour
 	{
 		if (g_instance == null)
 		{
+			// The receiver is gone (the scene was torn down): the answers still on their way are dropped.
+			g_pending.Clear();
 			g_instance = new GameObject("IABAndroidManager").AddComponent<IABAndroidManager>();
 		}
 		g_pending.Add(new KeyValuePair<int, Action>(Time.frameCount, fire));
@@ -36,15 +38,6 @@ public class IABAndroidManager : MonoBehaviour
 			Action fire = g_pending[0].Value;
 			g_pending.RemoveAt(0);
 			fire();
-		}
-	}
-
-	/// <summary>With the receiver gone (the scene was torn down), the answers still on their way are dropped.</summary>
-	void OnDestroy()
-	{
-		if (ReferenceEquals(g_instance, this))
-		{
-			g_pending.Clear();
 		}
 	}
 

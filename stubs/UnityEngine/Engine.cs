@@ -18,9 +18,15 @@ namespace UnityEngine
 		/// <summary>Set by Application.Quit: the host's loop ends.</summary>
 		public static bool QuitRequested { get; internal set; }
 
-		/// <summary>Empties the scene and resets time, input and resources (a fresh start of the player).</summary>
+		/// <summary>Empties the scene and resets time, input and resources (a fresh start of the player): the old objects count as destroyed.</summary>
 		public static void Reset(string persistentDataPath)
 		{
+			foreach (GameObject go in s_objects)
+			{
+				go.m_destroyed = true;
+				foreach (Component c in go.m_components)
+					c.m_destroyed = true;
+			}
 			s_objects.Clear();
 			s_coroutines.Clear();
 			s_toDestroy.Clear();
