@@ -3,14 +3,13 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using System.Net.Http.Headers;
 using System.Threading.Tasks;
 
 namespace HTTP
 {
 	public class Request
 	{
-		static readonly HttpClient g_client = CreateClient();
+		static readonly HttpClient g_client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
 		string m_method;
 		string m_url;
@@ -45,8 +44,6 @@ namespace HTTP
 		/// <summary>Starts the request and returns at once.</summary>
 		public void Send()
 		{
-			m_isDone = false;
-			m_response = null;
 			Task.Run(Run);
 		}
 
@@ -98,13 +95,6 @@ namespace HTTP
 				}
 			}
 			return message;
-		}
-
-		static HttpClient CreateClient()
-		{
-			HttpClient client = new HttpClient();
-			client.Timeout = TimeSpan.FromSeconds(30);
-			return client;
 		}
 	}
 }
