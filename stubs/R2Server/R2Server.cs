@@ -105,13 +105,13 @@ public class R2Server
 		lock (g_lock)
 		{
 			string token = Guid.NewGuid().ToString("N");
-			g_names[token] = name != null ? name : "";
+			g_names[token] = name;
 			return token;
 		}
 	}
 
-	/// <summary>Posts a score as the POST route does; regionId is an int or string id, kept as text.</summary>
-	public static void SubmitScore(object regionId, string playerToken, long score, float lng, float lat)
+	/// <summary>A player's score in a region; lng and lat are NaN for a score with no place.</summary>
+	public static void SubmitScore(int regionId, string playerToken, long score, float lng, float lat)
 	{
 		AddScore(regionId.ToString(), playerToken, score, lng, lat);
 	}
