@@ -2,7 +2,6 @@
 // Start, Update, OnDisable and OnDestroy calls and coroutines.
 using System;
 using System.Collections;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -26,8 +25,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 
-		public T[] GetComponents<T>() where T : class { return m_gameObject.GetComponents<T>(); }
-
 		public T GetComponentInChildren<T>() where T : class { return m_gameObject.GetComponentInChildren<T>(); }
 
 		public T[] GetComponentsInChildren<T>() where T : class { return m_gameObject.GetComponentsInChildren<T>(); }
@@ -41,10 +38,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
 
 		public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
-
-		public void BroadcastMessage(string methodName, object value) { m_gameObject.BroadcastMessage(methodName, value); }
-
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, value, options); }
 
 		/// <summary>Called once a frame while its object is live; behaviours override it.</summary>
 		internal virtual void EngineUpdate() { }
@@ -149,20 +142,14 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			MethodInfo m = Messages.Find(GetType(), methodName);
-			object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
-			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
+			return Engine.StartCoroutine(this, (IEnumerator)Messages.Find(GetType(), methodName).Invoke(this, null), methodName);
 		}
 
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }

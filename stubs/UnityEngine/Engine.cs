@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: the player's frame loop. The host (the example or a test) calls
 // Engine.Step for each frame, queues key presses and registers resources; this is the host's side.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -10,26 +9,30 @@ namespace UnityEngine
 	{
 		static readonly List<GameObject> s_objects = new List<GameObject>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-		static readonly List<KeyValuePair<Object, float>> s_toDestroy = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> s_toDestroy = new List<Object>();
 		internal static readonly Dictionary<string, Object> s_resources = new Dictionary<string, Object>();
 		internal static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_keysQueued = new HashSet<KeyCode>();
-		static readonly Dictionary<string, Action> s_levels = new Dictionary<string, Action>();
 		internal static string s_levelToLoad;
 
 		/// <summary>Set by Application.Quit: the host's loop ends.</summary>
 		public static bool QuitRequested { get; internal set; }
 
-		/// <summary>Empties the scene and resets time, input and resources (a fresh start of the player).</summary>
+		/// <summary>Empties the scene and resets time, input and resources (a fresh start of the player): the old objects count as destroyed.</summary>
 		public static void Reset(string persistentDataPath)
 		{
+			foreach (GameObject go in s_objects)
+			{
+				go.m_destroyed = true;
+				foreach (Component c in go.m_components)
+					c.m_destroyed = true;
+			}
 			s_objects.Clear();
 			s_coroutines.Clear();
 			s_toDestroy.Clear();
 			s_resources.Clear();
 			s_keysDown.Clear();
 			s_keysQueued.Clear();
-			s_levels.Clear();
 			s_levelToLoad = null;
 			Application.loadedLevelName = "";
 			QuitRequested = false;
@@ -48,9 +51,6 @@ namespace UnityEngine
 		}
 
 		public static void RegisterResource(string path, Object asset) { s_resources[path] = asset; }
-
-		/// <summary>Builds the level's objects when Application.LoadLevel loads it.</summary>
-		public static void RegisterLevel(string name, Action build) { s_levels[name] = build; }
 
 		/// <summary>The key is down during the next frame.</summary>
 		public static void PressKey(KeyCode key) { s_keysQueued.Add(key); }
@@ -92,8 +92,6 @@ namespace UnityEngine
 				if (go.transform.parent == null && !go.m_keepOnLoad)
 					DestroyNow(go);
 			Application.loadedLevelName = name;
-			if (s_levels.TryGetValue(name, out Action build))
-				build();
 			SendToAll("OnLevelWasLoaded", null);
 		}
 
@@ -114,18 +112,18 @@ namespace UnityEngine
 			return list;
 		}
 
-		internal static void QueueDestroy(Object obj, float delay)
+		internal static void QueueDestroy(Object obj)
 		{
 			if (!ReferenceEquals(obj, null))
-				s_toDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+				s_toDestroy.Add(obj);
 		}
 
 		static void DestroyDue()
 		{
-			List<KeyValuePair<Object, float>> due = s_toDestroy.FindAll(p => p.Value <= Time.time);
-			s_toDestroy.RemoveAll(p => p.Value <= Time.time);
-			foreach (KeyValuePair<Object, float> p in due)
-				DestroyNow(p.Key);
+			List<Object> due = new List<Object>(s_toDestroy);
+			s_toDestroy.Clear();
+			foreach (Object obj in due)
+				DestroyNow(obj);
 		}
 
 		static void DestroyNow(Object obj)
