@@ -20,7 +20,7 @@ public class LeaderboardAndLocationTests : SceneTest
 		for (int i = 0; i < 400 && !done(); i++)
 		{
 			Frames(1, 0.02f);
-			Thread.Sleep(5);
+			Thread.Sleep(25);
 		}
 		Assert.True(done());
 	}

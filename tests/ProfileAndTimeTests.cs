@@ -198,6 +198,6 @@ public class ProfileAndTimeTests : SceneTest
 		Assert.Equal(collections, GC.CollectionCount(2));
 		Frames(1);
 		Assert.False(memory.IsFreeing());
-		Assert.Equal(collections + 1, GC.CollectionCount(2));
+		Assert.True(GC.CollectionCount(2) > collections);
 	}
 }

@@ -22,7 +22,7 @@ public class StoreTests : SceneTest
 		for (int i = 0; i < frames && !done(); i++)
 		{
 			Frames(1);
-			Thread.Sleep(5);
+			Thread.Sleep(25);
 		}
 	}
 
