@@ -14,6 +14,18 @@ public class LeaderboardAndLocationTests : SceneTest
 		base.Dispose();
 	}
 
+	/// <summary>The loading screen with its fading widget, and the level flow that shows it.</summary>
+	internal static void AddLoadingFlow(GameObject game)
+	{
+		GameObject widget = Engine.NewAsset("LoadingWidget");
+		Animation fade = widget.AddComponent<Animation>();
+		fade.AddClip(new AnimationClip("MasterFadeIn", 0.5f), "MasterFadeIn");
+		fade.AddClip(new AnimationClip("MasterFadeOut", 0.5f), "MasterFadeOut");
+		Add<UILabel>("MainTipText", widget).gameObject.AddComponent<UILabelTicker>();
+		Add<LoadingScreen15>("LoadingScreen", game).m_widgetPrefab = widget;
+		game.AddComponent<FlowController>();
+	}
+
 	/// <summary>Steps frames, giving the loopback server time to answer, until done.</summary>
 	static void FramesUntil(Func<bool> done)
 	{
@@ -60,13 +72,7 @@ public class LeaderboardAndLocationTests : SceneTest
 		Add<GameStateDataController>("GameState", game);
 		Add<PettyData>("Petty", game);
 		Add<ExtractionData>("Extraction", game);
-		GameObject widget = Engine.NewAsset("LoadingWidget");
-		Animation fade = widget.AddComponent<Animation>();
-		fade.AddClip(new AnimationClip("MasterFadeIn", 0.5f), "MasterFadeIn");
-		fade.AddClip(new AnimationClip("MasterFadeOut", 0.5f), "MasterFadeOut");
-		Add<UILabel>("MainTipText", widget).gameObject.AddComponent<UILabelTicker>();
-		Add<LoadingScreen15>("LoadingScreen", game).m_widgetPrefab = widget;
-		game.AddComponent<FlowController>();
+		AddLoadingFlow(game);
 		Add<GlobeController>("GlobeCamera").m_grid = Add("Grid");
 		return game;
 	}

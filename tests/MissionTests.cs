@@ -16,13 +16,7 @@ public class MissionTests : SceneTest
 		LevelSpec spec = Engine.NewAsset("ExterminateSpec").AddComponent<LevelSpec>();
 		spec.AddPickup(Engine.NewAsset("Crate"), 5f, 2);
 		Add<MissionSpecController>("Specs", game).m_specs = new[] { spec };
-		GameObject widget = Engine.NewAsset("LoadingWidget");
-		Animation fade = widget.AddComponent<Animation>();
-		fade.AddClip(new AnimationClip("MasterFadeIn", 0.5f), "MasterFadeIn");
-		fade.AddClip(new AnimationClip("MasterFadeOut", 0.5f), "MasterFadeOut");
-		Add<UILabel>("MainTipText", widget).gameObject.AddComponent<UILabelTicker>();
-		Add<LoadingScreen15>("LoadingScreen", game).m_widgetPrefab = widget;
-		game.AddComponent<FlowController>();
+		LeaderboardAndLocationTests.AddLoadingFlow(game);
 		CurrentMissionSetup setup = Add<CurrentMissionSetup>("Setup", game);
 		if (init)
 			setup.Init(0, 0, eLocale.CITY, mode, eTimeOfDay.DAY, spec, 0.5f, null, null);
