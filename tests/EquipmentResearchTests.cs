@@ -99,7 +99,9 @@ public class EquipmentResearchTests : SceneTest
 	static void AddTreeNode(string equipment, GameObject screen)
 	{
 		GameObject node = Add(equipment, screen);
-		Add(equipment, Add<EquipmentIconWidget>("Icon", node).gameObject);
+		GameObject icon = Add<EquipmentIconWidget>("Icon", node).gameObject;
+		Add(equipment, icon);
+		Add("Littlebird", icon);
 		Add("LockedState", node);
 		Button("Button", Add("UnLockedState", node), null, "OnUnlockedClicked");
 		Add("UpgradeAvailableState", node);
@@ -323,6 +325,7 @@ public class EquipmentResearchTests : SceneTest
 		Assert.True(frontEnd.IsAtScreen("MainScreen"));
 		frontEnd.PushScreen("ResearchTreeScreen");
 		Assert.False(DialogManager.Instance().IsShowing());
+		Assert.Equal(new[] { true, false }, new[] { "M4", "Littlebird" }.Select(s => Child(Child(m4, "Icon"), s).active));
 	}
 
 	[Fact]
