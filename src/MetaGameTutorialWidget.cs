@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The front end's tutorial overlay; it is showing while its object is active.
+/// The front end's tutorial overlay; it is showing while its object is active. It hides itself when
+/// it wakes, and the tutorial's start shows it.
 /// </summary>
 public class MetaGameTutorialWidget : MonoBehaviour
 {
@@ -10,6 +11,7 @@ public class MetaGameTutorialWidget : MonoBehaviour
 	void Awake()
 	{
 		g_instance = this;
+		gameObject.SetActiveRecursively(false);
 	}
 
 	public static MetaGameTutorialWidget Instance()

@@ -255,6 +255,8 @@ public class DialogTests : SceneTest
 		FrontEndStateController screens = front.AddComponent<FrontEndStateController>();
 		Add<BackController>("Back");
 		ScreenLog.g_log.Clear();
+		Assert.False(tutorial.IsShowing());
+		state.SendMessage("OnStartMetaGameTutorial");
 
 		dialogs.ShowCharacter("Hello", false, 0f);
 		Escape();
