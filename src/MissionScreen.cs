@@ -51,8 +51,8 @@ class MissionScreen : MonoBehaviour
 		
 		m_titleLabel.text = DEFAULT_TITLE;
 		
-		// Keeps the secondary timer at least 5, so a value still below that is raised to 5.
-		m_nextSecondaryShowTime = Mathf.Max( m_nextSecondaryShowTime, 5.0f);
+		// A secondary message waits at least 5 seconds after the screen is entered.
+		m_nextSecondaryShowTime = Mathf.Max( m_nextSecondaryShowTime, Time.time + 5.0f);
 		
 		if( GameStateDataController.Instance().IsTutorial() )
 		{

@@ -368,6 +368,9 @@ public class MissionControlTests : SceneTest
 		Frames(10, 1f);
 		Assert.False(DialogManager.Instance().IsShowing());
 		lima.m_isOutbreaking = false;
+		m_screens.TransitionToNewScreen("MissionScreen");
+		Frames(4, 1f);
+		Assert.False(DialogManager.Instance().IsShowing());
 		Assert.Equal("Tip", Said());
 		Assert.True(PettyData.Instance().m_shownEliteSolderIAPReminder);
 	}
