@@ -49,7 +49,7 @@ class TimeData : MonoBehaviour
 	{
 		g_instance = this;
 		// Converts the bar length into a drain per game second, e.g. 24 hours gives 1 / 86400.
-		// Tweaks loaded after Awake do not change it.
+		// Loaded tweaks work it out again.
 		m_deminishSpeed = 1.0f / MathUtils.HoursToSeconds(m_hoursPerBar);
 	}
 	
@@ -73,6 +73,7 @@ class TimeData : MonoBehaviour
         profile.SerialiseValue("m_uberLerpSpeed", ref m_uberLerpSpeed);
 		profile.SerialiseValue("m_hoursToRefill", ref m_hoursToRefill);
 		profile.PopPath();
+		m_deminishSpeed = 1.0f / MathUtils.HoursToSeconds(m_hoursPerBar);
 	}
 	
 	void OnResetProfile()

@@ -141,6 +141,7 @@ public class ProfileAndTimeTests : SceneTest
 		ProfileManager profile = Add<ProfileManager>("Profile");
 		TimeData time = Add<TimeData>("Time");
 		time.m_minutesPerSecondSpeedUp = 10f;
+		time.m_hoursPerBar = 2f;
 		time.m_hoursToRefill = new[] { 1f, 2f, 3f, 4f };
 		Frames(1);
 		time.SetDoomsdayTime(10f);
@@ -158,6 +159,9 @@ public class ProfileAndTimeTests : SceneTest
 		Assert.Equal(27360f, time.GetTimeRemaining());
 		Assert.Equal(8640f, time.GetTimePassed());
 		Assert.Equal(8640f, time.GetTotalStageTimePlayed());
+		time.StartTimeAcceleration();
+		time.SendMessage("OnApplyTimeLapse", 720f);
+		Assert.Equal(0.8f, time.GetAvailableTimeAcceleration(), 5);
 	}
 
 	[Fact]
