@@ -47,7 +47,7 @@ class BusyDialog : MonoBehaviour
         m_label.text = message;
 
         // Closes the overlay after 30 seconds if no result arrives.
-        StartCoroutine(CloseAfterTimeout(30));
+        StartCoroutine(CloseAfterTimeout(m_widgetGO, 30));
     }
 
     public void EndBeingBusy(string message, bool success)
@@ -97,13 +97,12 @@ class BusyDialog : MonoBehaviour
     }
 
     /// <summary>
-    /// The earlier timeout keeps running after a new StartBeingBusy, so it can close a later
-    /// overlay early.
+    /// Closes only the overlay it was started for, not a later one.
     /// </summary>
-    IEnumerator CloseAfterTimeout(float timeout)
+    IEnumerator CloseAfterTimeout(GameObject widget, float timeout)
     {
         yield return new WaitForSeconds(timeout);
-        if(m_widgetGO != null)
+        if(m_widgetGO != null && m_widgetGO == widget)
         {
             Object.Destroy(m_widgetGO);
             m_widgetGO = null;

@@ -229,6 +229,10 @@ public class DialogTests : SceneTest
 		busy.EndBeingBusy(null, false);
 		Frames(1);
 		Assert.Equal(0, busy.transform.childCount);
+		Frames(20, 1.0f);
+		busy.StartBeingBusy("Please wait...");
+		Frames(20, 1.0f);
+		Assert.Equal(1, busy.transform.childCount);
 	}
 
 	static void Escape()
