@@ -74,6 +74,14 @@ public class ProfileManager : MonoBehaviour
 		return m_playerName;
 	}
 
+	void OnApplicationPause(bool pause)
+	{
+		if (pause)
+		{
+			Save();
+		}
+	}
+
 	void SaveTweaks()
 	{
 		SaveProfileUtil tweaks = new SaveProfileUtil();

@@ -158,6 +158,21 @@ public class ProfileAndTimeTests : SceneTest
 		Assert.Equal(27360f, time.GetTimeRemaining());
 		Assert.Equal(8640f, time.GetTimePassed());
 		Assert.Equal(8640f, time.GetTotalStageTimePlayed());
+
+		// The phone puts the app away: losing focus sets the refill deadlines, the pause saves them.
+		time.m_hoursToRefill[3] = 0f;
+		time.StartTimeAcceleration();
+		time.SendMessage("OnApplyTimeLapse", 8640f);
+		Engine.SendToAll("OnApplicationFocus", false);
+		Engine.SendToAll("OnApplicationPause", true);
+		Restart();
+		Add<ProfileManager>("Profile");
+		time = Add<TimeData>("Time");
+		Frames(1);
+		Assert.Equal(0.8f, time.GetAvailableTimeAcceleration(), 5);
+		Assert.Equal(18720f, time.GetTimeRemaining());
+		Engine.SendToAll("OnApplicationFocus", true);
+		Assert.Equal(1f, time.GetAvailableTimeAcceleration());
 	}
 
 	[Fact]
