@@ -71,6 +71,8 @@ public class LeaderboardData : MonoBehaviour
 	private static LeaderboardData g_instance = null;
 
 	private List<int> m_playerRegions = new List<int>();
+	private int m_requestsAsked = 0;
+	private int m_requestsAnswered = 0;
 
 	public static LeaderboardData Instance()
 	{
@@ -139,10 +141,16 @@ public class LeaderboardData : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Requests go out one at a time, in the order asked, so their replies are applied in that order.
 	/// A request that fails (no network, or the server refuses it) is logged and not answered.
 	/// </summary>
 	IEnumerator Send(string method, string path, Hashtable data, ReplyCallback callback)
 	{
+		int turn = m_requestsAsked++;
+		while (turn != m_requestsAnswered)
+		{
+			yield return 0;
+		}
 		byte[] bytes = data != null ? HttpUtils.GetJsonBytes(MiniJSON.JsonEncode(data)) : null;
 		HTTP.Request request = new HTTP.Request(method, R2Settings.ServerURL() + path, bytes);
 		request.AddHeader("X-R2-Developer", R2Settings.DevToken());
@@ -153,6 +161,7 @@ public class LeaderboardData : MonoBehaviour
 		{
 			yield return 0;
 		}
+		m_requestsAnswered++;
 
 		if (request.response.status != 200)
 		{

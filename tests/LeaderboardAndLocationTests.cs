@@ -130,9 +130,8 @@ public class LeaderboardAndLocationTests : SceneTest
 		Func<string[]> regionNames = () => regionButtons().Select(b => b.GetComponentInChildren<UILabel>().text + (Child(b, "Star").active ? " *" : "")).ToArray();
 		Func<int> highlighted = () => Array.FindIndex(buttons, b => Child(b, "Background").active);
 
-		// The player's regions come first, so the stars are known when the board arrives.
-		LeaderboardData.Instance().RefreshPlayerRegions();
-		FramesUntil(() => LeaderboardData.Instance().IsPlayerInRegion(1));
+		// The player's regions answer late; the board, asked for after them, still shows the star.
+		R2Server.RegionsDelay = 300;
 		states.TransitionToNewScreen("LeaderboardScreen");
 		FramesUntil(() => rows().Length == 3 && !Child(screen.transform, "UpdatingDialogue").active);
 		Assert.Equal(new[] { "1 Ann 935", "2 Bob 934", "5 Me 100 *" }, rows());

@@ -37,6 +37,9 @@ public class R2Server
 	/// <summary>Only a test's own call sets this; payment checks then pass.</summary>
 	public static volatile bool VerifyPayments = false;
 
+	/// <summary>Only a test's own call sets this: the player's regions answer this many milliseconds late, as over a slow network.</summary>
+	public static volatile int RegionsDelay = 0;
+
 	static readonly object g_lock = new object();
 	static HttpListener g_listener = null;
 	static string g_baseUrl = null;
@@ -92,6 +95,7 @@ public class R2Server
 			g_listener = null;
 			g_baseUrl = null;
 			VerifyPayments = false;
+			RegionsDelay = 0;
 			g_names.Clear();
 			g_balances.Clear();
 			g_scores.Clear();
@@ -161,7 +165,7 @@ public class R2Server
 		}
 	}
 
-	static void Handle(HttpListenerContext context)
+	static async Task Handle(HttpListenerContext context)
 	{
 		int status = 200;
 		object reply;
@@ -172,6 +176,10 @@ public class R2Server
 			for (int i = 0; i < parts.Length; ++i)
 			{
 				parts[i] = Uri.UnescapeDataString(parts[i]);
+			}
+			if (parts.Length == 3 && parts[2] == "regions")
+			{
+				await Task.Delay(RegionsDelay);
 			}
 			lock (g_lock)
 			{
