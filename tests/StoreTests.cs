@@ -189,6 +189,8 @@ public class StoreTests : SceneTest
 	[Fact]
 	public void BuyingCreditsAwardsThemOnlyForAPaidAndVerifiedPurchase()
 	{
+		// A switch left from before billing starts does not make the first purchase paid.
+		IABAndroid.TestSucceedNextPurchase("{\"orderId\":\"0\"}", "signature");
 		BusyDialog busy = Store();
 		GameObject go = Widget("Credits2");
 		go.AddComponent<IAPCreditsWidget>().m_productID = Purchases.eProduct.CREDITS_PACK_2;

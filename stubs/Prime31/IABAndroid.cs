@@ -13,6 +13,8 @@ public class IABAndroid
 	public static void init(string publicKey)
 	{
 		g_initialised = true;
+		g_testSignedData = null;
+		g_testSignature = null;
 		Log("init");
 		IABAndroidManager.Queue(() => IABAndroidManager.FireBillingSupported(true));
 	}
@@ -76,7 +78,7 @@ public class IABAndroid
 
 	/// <summary>
 	/// Only tests call this: the next purchaseProduct is paid for, with this signed data and
-	/// signature handed to purchaseSignatureVerifiedEvent, then purchaseSucceededEvent.
+	/// signature handed to purchaseSignatureVerifiedEvent, then purchaseSucceededEvent. init clears it.
 	/// </summary>
 	public static void TestSucceedNextPurchase(string signedData, string signature)
 	{
