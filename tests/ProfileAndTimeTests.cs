@@ -159,9 +159,22 @@ public class ProfileAndTimeTests : SceneTest
 		Assert.Equal(27360f, time.GetTimeRemaining());
 		Assert.Equal(8640f, time.GetTimePassed());
 		Assert.Equal(8640f, time.GetTotalStageTimePlayed());
+		time.m_hoursToRefill[3] = 0f;
 		time.StartTimeAcceleration();
 		time.SendMessage("OnApplyTimeLapse", 720f);
 		Assert.Equal(0.8f, time.GetAvailableTimeAcceleration(), 5);
+
+		// The phone puts the app away: losing focus sets the refill deadlines, the pause saves them.
+		Engine.SendToAll("OnApplicationFocus", false);
+		Engine.SendToAll("OnApplicationPause", true);
+		Restart();
+		Add<ProfileManager>("Profile");
+		time = Add<TimeData>("Time");
+		Frames(1);
+		Assert.Equal(0.8f, time.GetAvailableTimeAcceleration(), 5);
+		Assert.Equal(26640f, time.GetTimeRemaining());
+		Engine.SendToAll("OnApplicationFocus", true);
+		Assert.Equal(1f, time.GetAvailableTimeAcceleration());
 	}
 
 	[Fact]
