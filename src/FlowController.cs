@@ -45,7 +45,7 @@ public class FlowController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// False when another level is still loading.
+	/// False when another level is still loading or the loading screen still fades out.
 	/// </summary>
 	public bool LoadMission()
 	{
@@ -59,7 +59,7 @@ public class FlowController : MonoBehaviour
 
 	private bool LoadLevel(string level)
 	{
-		if (m_loading)
+		if (m_loading || !LoadingScreen15.Instance().IsFinishedFading())
 		{
 			return false;
 		}

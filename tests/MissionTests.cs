@@ -319,7 +319,10 @@ public class MissionTests : SceneTest
 		FlowController.Instance().LoadPreMissionStory();
 		story.Finished();
 		Assert.DoesNotContain("loading Mission", Log);
-		Frames(10);
+		Frames(7); // 0.2 s into the fade-out
+		story.SendMessage("OnSkipClicked");
+		Assert.DoesNotContain("loading Mission", Log);
+		Frames(3);
 		story.SendMessage("OnSkipClicked");
 		story.Finished();
 		Assert.Single(System.Text.RegularExpressions.Regex.Matches(Log, "loading Mission"));
