@@ -341,6 +341,15 @@ public class MissionTests : SceneTest
 		Assert.True(GameStateDataController.Instance().IsTutorial());
 		Assert.True(tutorial.active);
 		Assert.Contains("loading FrontEnd", Log);
+		Engine.RegisterLevel("FrontEnd", delegate
+		{
+			GameObject frontEnd = Add("FrontEnd");
+			Add("SquadSelectScreen", frontEnd).active = false;
+			frontEnd.AddComponent<FrontEndStateController>();
+		});
+		Frames(11);
+		Assert.True(FrontEndStateController.Instance().IsAtScreen("SquadSelectScreen"));
+		Assert.Null(LoadingScreen15.Instance().transform.Find("LoadingWidget"));
 	}
 
 	[Fact]

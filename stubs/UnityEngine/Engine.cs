@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: the player's frame loop. The host (the example or a test) calls
-// Engine.Step for each frame, queues key presses and registers resources; this is the host's side.
+// Engine.Step for each frame, queues key presses and registers resources and levels; this is the
+// host's side.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -11,6 +12,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		static readonly List<Object> s_toDestroy = new List<Object>();
 		internal static readonly Dictionary<string, Object> s_resources = new Dictionary<string, Object>();
+		static readonly Dictionary<string, System.Action> s_levels = new Dictionary<string, System.Action>();
 		internal static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_keysQueued = new HashSet<KeyCode>();
 		internal static string s_levelToLoad;
@@ -18,7 +20,7 @@ namespace UnityEngine
 		/// <summary>Set by Application.Quit: the host's loop ends.</summary>
 		public static bool QuitRequested { get; internal set; }
 
-		/// <summary>Empties the scene and resets time, input and resources (a fresh start of the player): the old objects count as destroyed.</summary>
+		/// <summary>Empties the scene and resets time, input, resources and levels (a fresh start of the player): the old objects count as destroyed.</summary>
 		public static void Reset(string persistentDataPath)
 		{
 			foreach (GameObject go in s_objects)
@@ -31,6 +33,7 @@ namespace UnityEngine
 			s_coroutines.Clear();
 			s_toDestroy.Clear();
 			s_resources.Clear();
+			s_levels.Clear();
 			s_keysDown.Clear();
 			s_keysQueued.Clear();
 			s_levelToLoad = null;
@@ -51,6 +54,9 @@ namespace UnityEngine
 		}
 
 		public static void RegisterResource(string path, Object asset) { s_resources[path] = asset; }
+
+		/// <summary>The level of that name holds what build makes: it runs on the load, before OnLevelWasLoaded, as the level's scene would.</summary>
+		public static void RegisterLevel(string name, System.Action build) { s_levels[name] = build; }
 
 		/// <summary>The key is down during the next frame.</summary>
 		public static void PressKey(KeyCode key) { s_keysQueued.Add(key); }
@@ -92,6 +98,8 @@ namespace UnityEngine
 				if (go.transform.parent == null && !go.m_keepOnLoad)
 					DestroyNow(go);
 			Application.loadedLevelName = name;
+			if (s_levels.TryGetValue(name, out System.Action build))
+				build();
 			SendToAll("OnLevelWasLoaded", null);
 		}
 

@@ -99,7 +99,7 @@ namespace UnityEngine
 		/// <summary>The level loaded last.</summary>
 		public static string loadedLevelName { get; internal set; } = "";
 
-		/// <summary>At the end of the frame the scene empties but for the objects kept with DontDestroyOnLoad, and every object is sent OnLevelWasLoaded.</summary>
+		/// <summary>At the end of the frame the scene empties but for the objects kept with DontDestroyOnLoad, the level's objects are built (Engine.RegisterLevel), and every object is sent OnLevelWasLoaded.</summary>
 		public static void LoadLevel(string name) { Engine.s_levelToLoad = name; }
 
 		/// <summary>A folder the host chooses (Engine.Reset).</summary>
