@@ -33,13 +33,18 @@ public class CurrentMissionSetup : MonoBehaviour
 
 	/// <summary>
 	/// The mode's spec is copied (kept under this object), so what this mission changes in it leaves
-	/// the spec alone. Any extra enemy types are added to the copy. Counts a play of the mode.
+	/// the spec alone; the copy an earlier call made goes. Any extra enemy types are added to the copy.
+	/// Counts a play of the mode.
 	/// </summary>
 	public void Init(int stage, int locationID, eLocale locale, eMode mode, eTimeOfDay timeOfDay, LevelSpec spec, float difficultyScale, MissionRewards rewards, LevelSpec.EnemyCreationSpec[] enemies)
 	{
 		m_locationID = locationID;
 		m_mode = mode;
 		m_rewards = rewards;
+		if (m_levelSpec != null)
+		{
+			Destroy(m_levelSpec.gameObject);
+		}
 		m_levelSpec = Instantiate(spec) as LevelSpec;
 		m_levelSpec.transform.parent = transform;
 		m_levelSpec.m_ModeType = mode;

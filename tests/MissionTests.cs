@@ -334,6 +334,7 @@ public class MissionTests : SceneTest
 
 		Frames(10);
 		Assert.Equal("Mission", Application.loadedLevelName);
+		Assert.Same(setup.GetLevelSpec(), Object.FindObjectOfType(typeof(LevelSpec)));
 		PostMissionStoryScreen post = Add<PostMissionStoryScreen>("PostStory");
 		Frames(1);
 		Assert.True(PettyData.Instance().m_playedThroughTutorial);
