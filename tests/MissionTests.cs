@@ -160,6 +160,7 @@ public class MissionTests : SceneTest
 		Add<MetaGameParams>("Params");
 		Add<ResearchPot>("Pot");
 		Add<WarPointParams>("WarPoints");
+		InGameProgressionData progress = Add<InGameProgressionData>("Progress");
 		CurrentMissionResults results = Add<CurrentMissionResults>("Results");
 		results.OnCreditsPickup();
 		results.OnCreditsPickup();
@@ -181,6 +182,7 @@ public class MissionTests : SceneTest
 		Assert.Equal(500, PlayerData15.Instance().GetNumCredits());
 		Assert.Equal(10, PlayerData15.Instance().GetNumResearchPoints());
 		Assert.Null(setup.GetLevelSpec());
+		Assert.Equal(0, progress.GetNumMissionsFailed());
 
 		// An unlock mission must be completed in full; a team left behind never succeeds.
 		setup.m_rewards = new MissionRewards { m_unlock = "M4A1" };
@@ -189,6 +191,11 @@ public class MissionTests : SceneTest
 		Assert.True(results.IsSuccess());
 		results.m_teamExtracted = false;
 		Assert.False(results.IsSuccess());
+
+		setup.Init(0, 0, eLocale.CITY, eMode.RESCUE, eTimeOfDay.DAY, MissionSpecController.Instance().m_specs[0], 0.5f, null, null);
+		results.MissionFinished(new RescueResults(0, 2), false);
+		results.ApplyResults();
+		Assert.Equal(1, progress.GetNumMissionsFailed());
 	}
 
 	[Fact]
