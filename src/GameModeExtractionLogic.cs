@@ -43,7 +43,7 @@ public class GameModeExtractionLogic : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Calling again changes nothing. An immediate call has the helicopter land at once.
+	/// Calling again changes nothing.
 	/// </summary>
 	public void CallForExtraction(bool showMessage, bool immediate)
 	{
@@ -52,11 +52,7 @@ public class GameModeExtractionLogic : MonoBehaviour
 			return;
 		}
 		m_extractionCalled = true;
-		m_landingTime = Time.time + (immediate ? 0f : m_helicopterFlightTime);
-		if (showMessage)
-		{
-			MessageManager2d.Instance().AddPrimaryMessage("Extraction is on its way!", 3f);
-		}
+		m_landingTime = Time.time + m_helicopterFlightTime;
 	}
 
 	public void OnTimeUp()

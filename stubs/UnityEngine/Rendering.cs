@@ -54,13 +54,6 @@ namespace UnityEngine
 		public Vector3[] vertices = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
 		public int[] triangles = new int[0];
-
-		public void Clear()
-		{
-			vertices = new Vector3[0];
-			uv = new Vector2[0];
-			triangles = new int[0];
-		}
 	}
 
 	public class MeshFilter : Component
