@@ -56,11 +56,11 @@ public class FrontEndStateController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The screen gone back to is told OnScreenResumed rather than the transition messages.
+	/// The screen gone back to is told the transition messages, then OnScreenResumed.
 	/// </summary>
 	public void PopScreen()
 	{
-		ChangeScreen(m_screenStack.Pop());
+		TransitionToNewScreen(m_screenStack.Pop());
 		m_currentScreen.BroadcastMessage("OnScreenResumed", SendMessageOptions.DontRequireReceiver);
 	}
 

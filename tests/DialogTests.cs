@@ -284,7 +284,7 @@ public class DialogTests : SceneTest
 		Assert.False(dialogs.IsShowing());
 		Assert.Equal(new[] { "away MissionScreen", "gone MissionScreen", "to LeaderboardScreen", "at LeaderboardScreen",
 			"away LeaderboardScreen", "gone LeaderboardScreen", "to ResearchTreeScreen", "at ResearchTreeScreen",
-			"away ResearchTreeScreen", "gone ResearchTreeScreen", "resumed MissionScreen" }, ScreenLog.g_log.GetRange(0, 11));
+			"away ResearchTreeScreen", "gone ResearchTreeScreen", "to MissionScreen", "at MissionScreen", "resumed MissionScreen" }, ScreenLog.g_log.GetRange(0, 13));
 		Assert.Equal("at MissionScreen", ScreenLog.g_log[ScreenLog.g_log.Count - 1]);
 		Assert.False(GameObjectUtils.FindChildGameObject(front.transform, "ResearchTreeScreen").active);
 

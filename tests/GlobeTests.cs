@@ -314,6 +314,8 @@ public class GlobeTests : SceneTest
 		Assert.True(screens.IsAtScreen("SoldierTrainingScreen"));
 
 		screens.PopScreen();
+		cities[0].m_infectionLevel = 0.5f;
+		Assert.Equal(new[] { "The people of Base are being killed..." }, Reports(log, 30));
 		log.ShowSmallCharacter("Welcome back, Sir.");
 		Frames(10);
 		Assert.Equal("Welcome back, Sir.", Text(log.GetComponentInChildren<CharacterDialog>(), "MessageLabel"));
