@@ -70,4 +70,43 @@ public class HelicopterDataController : MonoBehaviour
 		m_helicopters.Clear();
 		m_nextID = 0;
 	}
+
+	void OnSaveProfile(SaveProfileUtil profile)
+	{
+		profile.PushPath("Helicopters");
+		profile.AddValue("numHelicopters", m_helicopters.Count, typeof(int));
+		for (int i = 0; i < m_helicopters.Count; ++i)
+		{
+			profile.PushPath("Helicopter" + i);
+			profile.AddValue("m_id", m_helicopters[i].GetID(), typeof(int));
+			profile.AddValue("m_equipmentID", m_helicopters[i].GetEquipmentID(), typeof(string));
+			profile.AddValue("m_outpostLocationID", m_helicopters[i].GetOutpostLocationID(), typeof(int));
+			profile.SerialiseValue("m_locationID", ref m_helicopters[i].m_locationID);
+			profile.PopPath();
+		}
+		profile.SerialiseValue("m_nextID", ref m_nextID);
+		profile.PopPath();
+	}
+
+	/// <summary>
+	/// Each helicopter is made again from its equipment's prefab under its saved ID.
+	/// </summary>
+	void OnLoadProfile(LoadProfileUtil profile)
+	{
+		OnResetProfile();
+		profile.PushPath("Helicopters");
+		int numHelicopters = (int)profile.GetValue("numHelicopters", typeof(int), 0);
+		for (int i = 0; i < numHelicopters; ++i)
+		{
+			profile.PushPath("Helicopter" + i);
+			m_nextID = (int)profile.GetValue("m_id", typeof(int));
+			string equipmentID = (string)profile.GetValue("m_equipmentID", typeof(string));
+			GameObject prefab = EquipmentDatabase.Instance().FindEquipment(equipmentID).GetComponent<HelicopterEquipment>().m_helicopterDataPrefab;
+			HelicopterData helicopter = CreateHelicopter(prefab, equipmentID, (int)profile.GetValue("m_outpostLocationID", typeof(int)));
+			profile.SerialiseValue("m_locationID", ref helicopter.m_locationID);
+			profile.PopPath();
+		}
+		profile.SerialiseValue("m_nextID", ref m_nextID);
+		profile.PopPath();
+	}
 }

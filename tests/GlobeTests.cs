@@ -73,13 +73,21 @@ public class GlobeTests : SceneTest
 	[Fact]
 	public void HelicopterModelsFollowTheHelicoptersAndTheProfile()
 	{
-		GlobeLocationData[] cities = Locations("Outpost");
-		HelicopterDataController helicopters = Add<HelicopterDataController>("Helicopters");
-		GameObject prefab = Engine.NewAsset("Huey");
-		prefab.AddComponent<HelicopterData>().m_modelName = "HueyModel";
-		GameObject model = Engine.NewAsset("HueyModel");
-		model.AddComponent<HelicopterMapObject>();
-		Engine.RegisterResource("Frontend15/HelicopterModels/HueyModel", model);
+		GameObject prefab = null;
+		System.Func<HelicopterDataController> scene = () =>
+		{
+			prefab = Engine.NewAsset("Huey");
+			prefab.AddComponent<HelicopterData>().m_modelName = "HueyModel";
+			GameObject model = Engine.NewAsset("HueyModel");
+			model.AddComponent<HelicopterMapObject>();
+			Engine.RegisterResource("Frontend15/HelicopterModels/HueyModel", model);
+			Locations("Outpost", "City");
+			Add<Equipment>("Huey", Add("Equipment")).gameObject.AddComponent<HelicopterEquipment>().m_helicopterDataPrefab = prefab;
+			Add<EquipmentDatabase>("EquipmentDatabase");
+			return Add<HelicopterDataController>("Helicopters");
+		};
+		HelicopterDataController helicopters = scene();
+		GlobeLocationData[] cities = { GlobeDataController.Instance().GetLocationData(0) };
 		HelicopterData first = helicopters.CreateHelicopter(prefab, "Huey", 0);
 		GlobeHelicopterRenderer renderer = Add<GlobeHelicopterRenderer>("HelicopterRenderer");
 
@@ -97,6 +105,22 @@ public class GlobeTests : SceneTest
 		Frames(1);
 		Assert.Equal(0, helicopters.GetNumHelicopters());
 		Assert.Equal(0, renderer.transform.childCount);
+		Object.Destroy(renderer.gameObject);
+		Frames(1);
+
+		helicopters.CreateHelicopter(prefab, "Huey", 0);
+		helicopters.CreateHelicopter(prefab, "Huey", 1).m_locationID = 0;
+		helicopters.RemoveHelicopter(helicopters.GetHelicopter(0));
+		ProfileManager.Instance().Save();
+		Engine.Reset(m_dataPath);
+		helicopters = scene();
+		renderer = Add<GlobeHelicopterRenderer>("HelicopterRenderer");
+		Add<ProfileManager>("Profile");
+		Frames(1);
+		HelicopterData loaded = helicopters.GetHelicopterByIndex(0);
+		Assert.Equal(new object[] { 1, 1, "Huey", "Bravo Squad", 0, 1 }, new object[] { helicopters.GetNumHelicopters(), loaded.GetID(), loaded.GetEquipmentID(), loaded.GetSquadName(), loaded.m_locationID, loaded.GetOutpostLocationID() });
+		Assert.Equal(loaded.GetID(), renderer.GetComponentInChildren<HelicopterMapObject>().GetHelicopterID());
+		Assert.Equal(2, helicopters.CreateHelicopter(prefab, "Huey", 0).GetID());
 		Object.Destroy(renderer.gameObject);
 		Frames(1);
 	}
