@@ -24,8 +24,8 @@ public class GlobeOutPostTowerData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A new helicopter from the equipment's prefab. One already here is replaced (its selling price
-	/// is taken off the new one's cost by the buyer).
+	/// A new helicopter from the equipment's prefab. One already here is replaced, its soldiers going
+	/// to the new one (its selling price is taken off the new one's cost by the buyer).
 	/// </summary>
 	public HelicopterData CreateHelicopter(Equipment equipment)
 	{
@@ -34,6 +34,14 @@ public class GlobeOutPostTowerData : MonoBehaviour
 		{
 			HelicopterDataController.Instance().RemoveHelicopter(current);
 		}
-		return HelicopterDataController.Instance().CreateHelicopter(equipment.GetComponent<HelicopterEquipment>().m_helicopterDataPrefab, equipment.name, GetLocationID());
+		HelicopterData helicopter = HelicopterDataController.Instance().CreateHelicopter(equipment.GetComponent<HelicopterEquipment>().m_helicopterDataPrefab, equipment.name, GetLocationID());
+		foreach (SoldierData soldier in SoldierRoster.Instance().m_soldiers)
+		{
+			if (current != null && soldier.GetHelicopterID() == current.GetID())
+			{
+				soldier.m_helicopterID = helicopter.GetID();
+			}
+		}
+		return helicopter;
 	}
 }

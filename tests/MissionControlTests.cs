@@ -274,6 +274,7 @@ public class MissionControlTests : SceneTest
 		Assert.Equal("0", Text(go, "CapacityLabel"));
 		item.SendMessage("OnBuyClicked");
 		Assert.Equal("Littlebird", outpost.GetHelicopter().GetEquipmentID());
+		SoldierRoster.Instance().CreateNewSoldier("Smith", 1, -1).m_helicopterID = outpost.GetHelicopter().GetID();
 		Assert.True(screens.IsAtScreen("OutPostControlScreen"));
 
 		item.SetHelicopter(huey.GetComponent<HelicopterEquipment>().m_helicopterDataPrefab.GetComponent<HelicopterData>(), huey, false);
@@ -297,7 +298,7 @@ public class MissionControlTests : SceneTest
 
 		item.SetHelicopter(outpost.GetHelicopter(), huey, true);
 		Assert.False(buy.active);
-		Assert.Equal("0/4", Text(go, "CapacityLabel"));
+		Assert.Equal("1/4", Text(go, "CapacityLabel"));
 	}
 
 	MissionScreen m_screen;
