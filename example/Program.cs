@@ -34,9 +34,7 @@ static class Program
 	static void Session(string server)
 	{
 		// The game's singletons and data.
-		Add<ProfileManager>("Profile");
 		Add<R2Settings>("R2Settings").m_serverURL = server;
-		Add<GetServerUpdates>("ServerUpdates").m_serverUrl = server + "updates";
 		foreach (Type type in new[] { typeof(AnalyticsTracker), typeof(GameStateDataController), typeof(ExtractionData), typeof(PettyData),
 			typeof(InGameProgressionData), typeof(TimeData), typeof(FETimeManager), typeof(PlayerData15), typeof(ZomberryParams),
 			typeof(ResearchParams), typeof(InAppPurchaseParams), typeof(InventoryParams), typeof(PlayerInventory), typeof(Purchases),
@@ -100,6 +98,10 @@ static class Program
 		huey.gameObject.AddComponent<HelicopterEquipment>().m_helicopterDataPrefab = Engine.NewAsset("HueyData");
 		huey.GetComponent<HelicopterEquipment>().m_helicopterDataPrefab.AddComponent<HelicopterData>().m_niceName = "Huey";
 		database.AddComponent<EquipmentDatabase>();
+
+		// The profile is loaded after the equipment registers, and the server is asked after it is loaded.
+		Add<ProfileManager>("Profile");
+		Add<GetServerUpdates>("ServerUpdates").m_serverUrl = server + "updates";
 
 		// The dialogs (yes/no and character), the currency popups (the credits one holds a credits pack) and the store's busy overlay.
 		s_dialogs = Add("DialogManager");
