@@ -75,8 +75,9 @@ internal class BattleLogWidget : MonoBehaviour
 		if (m_isEnabled)
 		{
 			m_locations = GlobeDataController.Instance().GetLocations();
-			// The location list is captured once per transition. Disable() stops later transitions
-			// from restarting the loop.
+			// The location list is captured once per transition and the loop restarted. Disable()
+			// stops later transitions from restarting it.
+			StopAllCoroutines();
 			StartCoroutine(RoundRobinUpdate());
 		}
 	}
@@ -260,7 +261,8 @@ internal class BattleLogWidget : MonoBehaviour
 			// This one is fully surrounded by infected. We don't need to have reported it being evacuating earlier
 			if (entry.GetNumInfectedNeighbours() == entry.GetNumLinks())
 			{
-				m_civiliansEvacuatingReported.Add(entry);
+				if (!m_civiliansEvacuatingReported.Contains(entry))
+					m_civiliansEvacuatingReported.Add(entry);
 				if(BuildSettings.UseLocalisedStrings())
 				{
 					ShowTickerText(string.Format(Localization.instance.Get("TEXT_People_Trapped"), entry.GetLocationName()), entry);

@@ -26,6 +26,12 @@ class BusyDialog : MonoBehaviour
 
     public void StartBeingBusy(string message)
     {
+        // An overlay still showing is replaced by the new one.
+        if(m_widgetGO != null)
+        {
+            Object.Destroy(m_widgetGO);
+        }
+
         // Create the widget
         m_widgetGO            = Object.Instantiate(m_widgetPrefab) as GameObject;
         m_widgetGO.name       = m_widgetPrefab.name;
@@ -34,12 +40,12 @@ class BusyDialog : MonoBehaviour
         m_widgetGO.transform.localScale      = Vector3.one;
         m_widgetGO.transform.localRotation   = Quaternion.identity;
 
-        // The lookups search from this transform, not from the new widget, so they rely on it
-        // being a child by now.
-        m_label = GameObjectUtils.GetChildComponent<UILabel>(transform, "BusyDialog");
-        m_busyIcon = GameObjectUtils.FindChildGameObject(transform, "Spinner");
-        m_busyDialog = GameObjectUtils.FindChildGameObject(transform, "BusyDialog");
-        m_successPopup = GameObjectUtils.FindChildGameObject(transform, "IAPTransactionSuccess");
+        // The lookups search the new widget, since a replaced one stays a child until the frame
+        // ends.
+        m_label = GameObjectUtils.GetChildComponent<UILabel>(m_widgetGO.transform, "BusyDialog");
+        m_busyIcon = GameObjectUtils.FindChildGameObject(m_widgetGO.transform, "Spinner");
+        m_busyDialog = GameObjectUtils.FindChildGameObject(m_widgetGO.transform, "BusyDialog");
+        m_successPopup = GameObjectUtils.FindChildGameObject(m_widgetGO.transform, "IAPTransactionSuccess");
 
         // The success popup starts hidden and is only shown by a successful EndBeingBusy.
         m_successPopup.SetActiveRecursively(false);
@@ -84,7 +90,14 @@ class BusyDialog : MonoBehaviour
             m_successPopup.SetActiveRecursively(true);
         }
 
+        GameObject widget = m_widgetGO;
         yield return new WaitForSeconds(2);
+
+        // A newer overlay started meanwhile is left alone.
+        if(m_widgetGO != widget)
+        {
+            yield break;
+        }
 
         Object.Destroy(m_widgetGO);
         m_widgetGO = null;

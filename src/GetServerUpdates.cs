@@ -121,7 +121,7 @@ public class GetServerUpdates : MonoBehaviour {
 					PlayerData15.Instance().AwardBoost(PlayerData15.eBoostType.XP, extraMultiplier, 3f);
 				}
 			}
-			else if (key == "soldier")
+			else if (key == "soldier" && SoldierRoster.Instance() != null)
 			{
 				Purchases.eProduct product = (Purchases.eProduct)System.Enum.Parse(typeof(Purchases.eProduct), response[item].ToString(), true);
 				string soldierName = string.Empty;

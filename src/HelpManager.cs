@@ -143,6 +143,10 @@ public class HelpManager : MonoBehaviour
                 m_collision.enabled = true;
             }
         }
+
+        // With nothing shown, time runs on as before.
+        if ( !IsOpen() )
+            FETimeManager.Instance().enabled = m_timeEnabledWhenOpened;
     }
 
     public void Close()

@@ -217,7 +217,8 @@ class LeaderboardScreen : MonoBehaviour
 
         for (;;)
         {
-            int numScores = LeaderboardGlobeRenderer.Instance().GetNumScores();
+            // Only scores with a button are cycled through.
+            int numScores = Mathf.Min(LeaderboardGlobeRenderer.Instance().GetNumScores(), m_playerScoreButtons.Length);
             if ( numScores > 0 )
             {
                 m_timeToCycle -= Time.deltaTime;

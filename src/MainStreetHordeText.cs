@@ -20,7 +20,7 @@ public class MainStreetHordeText : MonoBehaviour
 			playerName = ProfileManager.Instance().GetPlayerName();
 		}
 		string locationName = "LocationName";
-		if (LocationController.Instance() != null)
+		if (LocationController.Instance() != null && PlayerLocationData.Instance() != null)
 		{
 			locationName = PlayerLocationData.Instance().GetCampaignLocationName();
 		}

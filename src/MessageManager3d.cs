@@ -100,6 +100,8 @@ public class MessageManager3d : MonoBehaviour
 				
 				if(m_textPool[i].color.a <= 0.15f)
 				{
+					// Back under the pool, so a slot's text is not destroyed with a unit it followed.
+					m_textPool[i].textGO.transform.parent = transform;
 					m_textPool[i].textGO.renderer.enabled = false;
 					m_textPool[i].active = false;
 				}
@@ -161,8 +163,8 @@ public class MessageManager3d : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Uses any free slot regardless of font and reparents it to the given transform; the slot
-	/// keeps that parent after it expires.
+	/// Uses any free slot regardless of font and reparents it to the given transform until the slot
+	/// expires.
 	/// </summary>
 	public void AddMessage(string message, Transform parent, Vector3 positionOffset, float time, Color color)
 	{

@@ -35,6 +35,7 @@ public class PlayerLocationData : MonoBehaviour
 		m_isValidLeaderboardLocation = false;
 		m_leaderboardLong = 0.0f;
 		m_leaderboardLat = 0.0f;
+		m_leaderboardLocationName = string.Empty;
 	}
 	
 	private void OnSaveProfile( SaveProfileUtil profile )

@@ -94,9 +94,8 @@ class TimeData : MonoBehaviour
 		profile.SerialiseValue("m_gameStartTime", ref m_gameStartTime);
 		profile.SerialiseValue("m_totalStageTime", ref m_totalStageTime);
 
-		// A finished countdown is stored as -1; clamping to 0 keeps the doomsday check in
-		// OnApplyTimeLapse from skipping, so it fires again.
-		m_remainingTime = Mathf.Max(m_remainingTime, 0.0f);
+		// A finished countdown is stored as -1 and stays finished, so OnDoomsday is not sent again.
+		m_remainingTime = Mathf.Max(m_remainingTime, -1.0f);
 	}
 	
 	void OnSaveProfile(SaveProfileUtil profile)

@@ -233,6 +233,16 @@ public class DialogTests : SceneTest
 		busy.StartBeingBusy("Please wait...");
 		Frames(20, 1.0f);
 		Assert.Equal(1, busy.transform.childCount);
+
+		// A new overlay replaces one still showing its result and outlasts that result's two seconds.
+		busy.EndBeingBusy("Done", false);
+		Frames(5);
+		busy.StartBeingBusy("Again");
+		Frames(1);
+		Assert.Equal(1, busy.transform.childCount);
+		Assert.Equal("Again", Label(busy, "BusyDialog").text);
+		Frames(20);
+		Assert.Equal(1, busy.transform.childCount);
 	}
 
 	static void Escape()

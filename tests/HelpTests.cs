@@ -73,6 +73,10 @@ public class HelpTests : SceneTest
 		foreach (HelpPopup popup in Object.FindObjectsOfType(typeof(HelpPopup)))
 			popup.gameObject.active = false;
 		Assert.False(button.gameObject.active);
+		time.enabled = true;
+		manager.Open();
+		Assert.False(manager.IsOpen());
+		Assert.True(time.enabled);
 
 		manager.ShowOneOffMessage("Tap a city", new Vector3(-4, 1, 10));
 		Assert.Equal("Tap a city", message.text);

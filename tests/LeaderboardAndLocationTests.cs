@@ -81,7 +81,7 @@ public class LeaderboardAndLocationTests : SceneTest
 	public void LeaderboardScreenShowsBoardsFromTheServerDrillsIntoRegionsAndCyclesThePlayers()
 	{
 		AddGame();
-		LeaderboardData.Instance().m_numScores = 3;
+		LeaderboardData.Instance().m_numScores = 4;
 		string me = R2Server.RegisterPlayer("Me");
 		R2Settings.SetPlayerToken(me);
 		foreach (string name in new[] { "Ann", "Bob", "Cat", "Dan" })
@@ -138,7 +138,7 @@ public class LeaderboardAndLocationTests : SceneTest
 		Assert.Equal("Global", title.text);
 		Assert.False(Child(screen.transform, "ParentButton").active);
 		Assert.Equal(new[] { "Europe *", "North America", "South America", "Africa", "Asia", "Oceania" }, regionNames());
-		Assert.Equal(3, LeaderboardGlobeRenderer.Instance().GetNumScores());
+		Assert.Equal(4, LeaderboardGlobeRenderer.Instance().GetNumScores());
 		Assert.False(dialog.gameObject.active);
 
 		// The highlight moves on after 6 seconds; a click picks a row.
@@ -147,6 +147,9 @@ public class LeaderboardAndLocationTests : SceneTest
 		Assert.Equal(1, highlighted());
 		buttons[2].SendMessage("OnClick");
 		Assert.Equal(2, highlighted());
+		// Only the rows with a button take the highlight in turn.
+		Frames(101, 0.1f);
+		Assert.Equal(0, highlighted());
 
 		// A drag scrolls the list and selects nothing; a press selects.
 		RegionButton europe = regionButtons()[0];
@@ -346,5 +349,13 @@ public class LeaderboardAndLocationTests : SceneTest
 		Frames(150);
 		Assert.Contains("streets of York.", label.text);
 		Assert.Single(label.text.Split('\n'), line => line.StartsWith("Welcome"));
+
+		// Without the location data the placeholder stands in.
+		UnityEngine.Object.Destroy(location.gameObject);
+		Frames(1);
+		intro.active = false;
+		intro.active = true;
+		Frames(150);
+		Assert.Contains("streets of LocationName.", label.text);
 	}
 }

@@ -229,6 +229,16 @@ public class MissionTests : SceneTest
 		messages.AddMessage("C", camera.transform, Vector3.forward, 1f, Color.white);
 		Assert.Equal("C", slots[0].shownText);
 		Assert.Equal(camera.transform, slots[0].transform.parent);
+
+		// A slot that followed a unit outlives it.
+		GameObject unit = Add("Unit");
+		Frames(10);
+		messages.AddMessage("D", unit.transform, Vector3.up, 1f, Color.white);
+		Frames(10);
+		Object.Destroy(unit);
+		Frames(1);
+		messages.AddMessage("E", Vector3.one, 1f, Color.white, 0);
+		Assert.Equal("E", slots[0].shownText);
 		messages.Clear();
 		Assert.All(slots, s => Assert.False(s.renderer.enabled));
 	}
@@ -302,6 +312,7 @@ public class MissionTests : SceneTest
 		menu.BeginTouch(restartPoint);
 		menu.EndTouch(restartPoint);
 		Assert.Contains("FlowController: loading Mission", Log);
+		Assert.Equal(1f, Time.timeScale);
 		Vector2 quitPoint = hudCamera.WorldToScreenPoint(new Vector3(0, 0, 10));
 		menu.BeginTouch(quitPoint);
 		menu.EndTouch(quitPoint);

@@ -175,6 +175,19 @@ public class ProfileAndTimeTests : SceneTest
 		Assert.Equal(26640f, time.GetTimeRemaining());
 		Engine.SendToAll("OnApplicationFocus", true);
 		Assert.Equal(1f, time.GetAvailableTimeAcceleration());
+
+		// A countdown that has run out stays run out when the profile comes back.
+		time.SendMessage("OnApplyTimeLapse", 30000f);
+		Engine.SendToAll("OnApplicationPause", true);
+		Restart();
+		Add<ProfileManager>("Profile");
+		time = Add<TimeData>("Time");
+		Frames(1);
+		Slots slots = new Slots();
+		SigslotController.RegisterSlot(slots, "OnDoomsday");
+		time.SendMessage("OnApplyTimeLapse", 1f);
+		SigslotController.UnRegisterSlot(slots, "OnDoomsday");
+		Assert.Equal(0, slots.m_doomsdays);
 	}
 
 	[Fact]
