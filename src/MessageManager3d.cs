@@ -123,6 +123,7 @@ public class MessageManager3d : MonoBehaviour
 	{
 		for(int i = 0; i < m_maxTextStrings; ++i)
 		{
+			m_textPool[i].textGO.transform.parent = transform;
 			m_textPool[i].textGO.renderer.enabled = false;
 			m_textPool[i].active = false;
 		}
@@ -164,7 +165,7 @@ public class MessageManager3d : MonoBehaviour
 
 	/// <summary>
 	/// Uses any free slot regardless of font and reparents it to the given transform until the slot
-	/// expires.
+	/// expires or is cleared.
 	/// </summary>
 	public void AddMessage(string message, Transform parent, Vector3 positionOffset, float time, Color color)
 	{
