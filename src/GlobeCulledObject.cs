@@ -13,7 +13,7 @@ public class GlobeCulledObject : MonoBehaviour
 
     private void Awake()
     {
-        m_renderers = base.gameObject.GetComponentsInChildren<Renderer>(true);
+        m_renderers = gameObject.GetComponentsInChildren<Renderer>(true);
     }
 
     private void OnEnable()
@@ -41,16 +41,15 @@ public class GlobeCulledObject : MonoBehaviour
     {
         // Drawn only when the dot product of the object's up axis and the camera direction is
         // below -m_viewAngleToCull. Raising the value shrinks the visible area of the globe.
-        bool flag = Vector3.Dot(base.transform.up, globeCameraDirection) < 0f - m_viewAngleToCull;
+        bool visible = Vector3.Dot(transform.up, globeCameraDirection) < -m_viewAngleToCull;
         // Renderers are touched only when the visibility actually changes.
-        if (m_rendering != flag)
+        if (m_rendering != visible)
         {
-            Renderer[] renderers = m_renderers;
-            foreach (Renderer renderer in renderers)
+            foreach (Renderer renderer in m_renderers)
             {
-                renderer.enabled = flag;
+                renderer.enabled = visible;
             }
-            m_rendering = flag;
+            m_rendering = visible;
         }
     }
 }

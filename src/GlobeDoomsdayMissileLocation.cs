@@ -7,6 +7,6 @@ public class GlobeDoomsdayMissileLocation : MonoBehaviour
     /// </summary>
     private void OnDrawGizmosSelected()
     {
-        Gizmos.DrawSphere(base.transform.position, 25f);
+        Gizmos.DrawSphere(transform.position, 25f);
     }
 }

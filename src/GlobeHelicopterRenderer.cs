@@ -73,13 +73,13 @@ public class GlobeHelicopterRenderer : MonoBehaviour
     public void CreateHelcopter(HelicopterData helicopter)
     {
         // The prefab at this path must carry a HelicopterMapObject component.
-        GameObject original = Resources.Load("Frontend15/HelicopterModels/" + helicopter.m_modelName, typeof(GameObject)) as GameObject;
-        GameObject gameObject = Object.Instantiate(original) as GameObject;
-        gameObject.transform.parent = base.transform;
+        GameObject prefab = Resources.Load("Frontend15/HelicopterModels/" + helicopter.m_modelName, typeof(GameObject)) as GameObject;
+        GameObject model = Object.Instantiate(prefab) as GameObject;
+        model.transform.parent = transform;
         // Reparenting keeps the world scale, so local scale is reset to one afterwards.
-        gameObject.transform.localScale = Vector3.one;
-        HelicopterMapObject component = gameObject.GetComponent<HelicopterMapObject>();
-        component.Init(helicopter);
-        m_helicopters.Add(component);
+        model.transform.localScale = Vector3.one;
+        HelicopterMapObject mapObject = model.GetComponent<HelicopterMapObject>();
+        mapObject.Init(helicopter);
+        m_helicopters.Add(mapObject);
     }
 }

@@ -16,7 +16,7 @@ public class GlobeInfectionLineRenderer : MonoBehaviour
 
     private const int MAX_INFECTED_VERTS = 8192;
 
-    private const int MAX_PROTECTED_VERTS = 2048;
+    private const int MAX_DYING_VERTS = 2048;
 
     private static GlobeInfectionLineRenderer g_instance = null;
 
@@ -46,21 +46,21 @@ public class GlobeInfectionLineRenderer : MonoBehaviour
 
     private Vector3 m_cameraPos = Vector3.zero;
 
-    private Vector3[] m_uninfectedVerts = new Vector3[4096];
+    private Vector3[] m_uninfectedVerts = new Vector3[MAX_UNINFECTED_VERTS];
 
-    private Vector2[] m_uninfectedUVs = new Vector2[4096];
+    private Vector2[] m_uninfectedUVs = new Vector2[MAX_UNINFECTED_VERTS];
 
     private int[] m_uninfectedIndices = new int[6144];
 
-    private Vector3[] m_infectedVerts = new Vector3[8192];
+    private Vector3[] m_infectedVerts = new Vector3[MAX_INFECTED_VERTS];
 
-    private Vector2[] m_infectedUVs = new Vector2[8192];
+    private Vector2[] m_infectedUVs = new Vector2[MAX_INFECTED_VERTS];
 
     private int[] m_infectedIndices = new int[12288];
 
-    private Vector3[] m_dyingVerts = new Vector3[2048];
+    private Vector3[] m_dyingVerts = new Vector3[MAX_DYING_VERTS];
 
-    private Vector2[] m_dyingUVs = new Vector2[2048];
+    private Vector2[] m_dyingUVs = new Vector2[MAX_DYING_VERTS];
 
     private int[] m_dyingIndices = new int[3072];
 
@@ -74,17 +74,17 @@ public class GlobeInfectionLineRenderer : MonoBehaviour
         g_instance = this;
         // Requires children named Infected, Uninfected and Dying, and each child gets its own
         // Mesh.
-        GameObject gameObject = GameObjectUtils.FindChildGameObject(base.transform, "Infected");
-        m_infectedMeshRenderer = gameObject.GetComponent<MeshRenderer>();
-        m_infectedMeshFilter = gameObject.GetComponent<MeshFilter>();
+        GameObject infectedObject = GameObjectUtils.FindChildGameObject(transform, "Infected");
+        m_infectedMeshRenderer = infectedObject.GetComponent<MeshRenderer>();
+        m_infectedMeshFilter = infectedObject.GetComponent<MeshFilter>();
         m_infectedMeshFilter.mesh = new Mesh();
-        GameObject gameObject2 = GameObjectUtils.FindChildGameObject(base.transform, "Uninfected");
-        m_uninfectedMeshRenderer = gameObject2.GetComponent<MeshRenderer>();
-        m_uninfectedMeshFilter = gameObject2.GetComponent<MeshFilter>();
+        GameObject uninfectedObject = GameObjectUtils.FindChildGameObject(transform, "Uninfected");
+        m_uninfectedMeshRenderer = uninfectedObject.GetComponent<MeshRenderer>();
+        m_uninfectedMeshFilter = uninfectedObject.GetComponent<MeshFilter>();
         m_uninfectedMeshFilter.mesh = new Mesh();
-        GameObject gameObject3 = GameObjectUtils.FindChildGameObject(base.transform, "Dying");
-        m_dyingMeshRenderer = gameObject3.GetComponent<MeshRenderer>();
-        m_dyingMeshFilter = gameObject3.GetComponent<MeshFilter>();
+        GameObject dyingObject = GameObjectUtils.FindChildGameObject(transform, "Dying");
+        m_dyingMeshRenderer = dyingObject.GetComponent<MeshRenderer>();
+        m_dyingMeshFilter = dyingObject.GetComponent<MeshFilter>();
         m_dyingMeshFilter.mesh = new Mesh();
     }
 
@@ -115,7 +115,7 @@ public class GlobeInfectionLineRenderer : MonoBehaviour
         // i is the number of sub-segments: one plus the number of halvings needed to bring the
         // length to 200 or less. A length of 500 halves to 250 and then 125, giving i = 3.
         int i = 1;
-        for (float num = (p2 - p1).magnitude; num > MAX_SEG_LENGTH; num *= 0.5f)
+        for (float length = (p2 - p1).magnitude; length > MAX_SEG_LENGTH; length *= 0.5f)
         {
             i++;
         }
@@ -126,43 +126,43 @@ public class GlobeInfectionLineRenderer : MonoBehaviour
             Debug.LogWarning("GlobeInfectionLineRenderer - run out of verts in buffer");
             return;
         }
-        float num2 = 1f / (float)i;
-        List<Vector3> list = new List<Vector3>(i + 1);
+        float step = 1f / i;
+        List<Vector3> points = new List<Vector3>(i + 1);
         // Points are projected onto the radius-2160 sphere. Interior points sit 0.1% higher so the
         // arc clears the surface, while the endpoints stay exactly on it.
-        list.Add(p1.normalized * 2160f);
-        for (float num3 = num2; num3 < 1f; num3 += num2)
+        points.Add(p1.normalized * 2160f);
+        for (float t = step; t < 1f; t += step)
         {
-            list.Add(Vector3.Lerp(p1, p2, num3).normalized * 2160f * 1.001f);
+            points.Add(Vector3.Lerp(p1, p2, t).normalized * 2160f * 1.001f);
         }
-        list.Add(p2.normalized * 2160f);
-        List<float> list2 = new List<float>(i + 1);
-        list2.Add(uv0.x);
-        for (float num4 = num2; num4 < 1f; num4 += num2)
+        points.Add(p2.normalized * 2160f);
+        List<float> uvXs = new List<float>(i + 1);
+        uvXs.Add(uv0.x);
+        for (float t = step; t < 1f; t += step)
         {
-            list2.Add(Mathf.Lerp(uv0.x, uv1.x, num4));
+            uvXs.Add(Mathf.Lerp(uv0.x, uv1.x, t));
         }
-        list2.Add(uv1.x);
-        for (int j = 0; j < list.Count - 1; j++)
+        uvXs.Add(uv1.x);
+        for (int j = 0; j < points.Count - 1; j++)
         {
             // Each quad has its minus-offset edge at uv0.y and its plus-offset edge at uv1.y.
-            verts[vertCount] = list[j] - pOff;
-            verts[vertCount + 1] = list[j] + pOff;
-            verts[vertCount + 2] = list[j + 1] + pOff;
-            verts[vertCount + 3] = list[j + 1] - pOff;
-            uvs[vertCount] = new Vector2(list2[j], uv0.y);
-            uvs[vertCount + 1] = new Vector2(list2[j], uv1.y);
-            uvs[vertCount + 2] = new Vector2(list2[j + 1], uv1.y);
-            uvs[vertCount + 3] = new Vector2(list2[j + 1], uv0.y);
+            verts[vertCount] = points[j] - pOff;
+            verts[vertCount + 1] = points[j] + pOff;
+            verts[vertCount + 2] = points[j + 1] + pOff;
+            verts[vertCount + 3] = points[j + 1] - pOff;
+            uvs[vertCount] = new Vector2(uvXs[j], uv0.y);
+            uvs[vertCount + 1] = new Vector2(uvXs[j], uv1.y);
+            uvs[vertCount + 2] = new Vector2(uvXs[j + 1], uv1.y);
+            uvs[vertCount + 3] = new Vector2(uvXs[j + 1], uv0.y);
             // The index slot is derived from the vertex count. For example, vertCount 8 writes
             // indices 12 to 17.
-            int num5 = vertCount / 4 * 6;
-            indices[num5] = vertCount;
-            indices[num5 + 1] = vertCount + 3;
-            indices[num5 + 2] = vertCount + 1;
-            indices[num5 + 3] = vertCount + 3;
-            indices[num5 + 4] = vertCount + 2;
-            indices[num5 + 5] = vertCount + 1;
+            int firstIndex = vertCount / 4 * 6;
+            indices[firstIndex] = vertCount;
+            indices[firstIndex + 1] = vertCount + 3;
+            indices[firstIndex + 2] = vertCount + 1;
+            indices[firstIndex + 3] = vertCount + 3;
+            indices[firstIndex + 4] = vertCount + 2;
+            indices[firstIndex + 5] = vertCount + 1;
             vertCount += 4;
         }
     }
@@ -171,17 +171,17 @@ public class GlobeInfectionLineRenderer : MonoBehaviour
     {
         // The offset is perpendicular to both the line and the direction to the camera, so the
         // ribbon faces the viewer, with half the width on each side.
-        Vector3 vector = end - start;
-        Vector3 rhs = m_cameraPos - start;
-        Vector3 b = Vector3.Cross(vector, rhs);
-        b.Normalize();
-        Vector3 b2 = b * m_lineWidth * 0.5f;
+        Vector3 line = end - start;
+        Vector3 toCamera = m_cameraPos - start;
+        Vector3 side = Vector3.Cross(line, toCamera);
+        side.Normalize();
+        Vector3 offset = side * m_lineWidth * 0.5f;
         // Infection A grows from the start and B from the end. For example, level 0.3 covers 30%
         // of the route.
-        Vector3 end2 = Vector3.Lerp(start, end, infectionLevelA);
-        Vector3 start2 = Vector3.Lerp(start, end, 1f - infectionLevelB);
+        Vector3 frontA = Vector3.Lerp(start, end, infectionLevelA);
+        Vector3 frontB = Vector3.Lerp(start, end, 1f - infectionLevelB);
         // The uninfected line always spans the whole route beneath any infected parts.
-        AddLineSegment(start, end, b2, Vector2.zero, Vector2.one, ref m_uninfectedVerts, ref m_uninfectedUVs, ref m_uninfectedIndices, ref m_uninfectedCount);
+        AddLineSegment(start, end, offset, Vector2.zero, Vector2.one, ref m_uninfectedVerts, ref m_uninfectedUVs, ref m_uninfectedIndices, ref m_uninfectedCount);
         if (infectionLevelA > 0f)
         {
             // At end A the texture coordinate is 1 at the infection front. At end B it is 0 at the
@@ -189,22 +189,22 @@ public class GlobeInfectionLineRenderer : MonoBehaviour
             float x = 1f - infectionLevelA;
             if (isDyingA)
             {
-                AddLineSegment(start, end2, b2, new Vector2(x, 0f), Vector2.one, ref m_dyingVerts, ref m_dyingUVs, ref m_dyingIndices, ref m_dyingCount);
+                AddLineSegment(start, frontA, offset, new Vector2(x, 0f), Vector2.one, ref m_dyingVerts, ref m_dyingUVs, ref m_dyingIndices, ref m_dyingCount);
             }
             else
             {
-                AddLineSegment(start, end2, b2, new Vector2(x, 0f), Vector2.one, ref m_infectedVerts, ref m_infectedUVs, ref m_infectedIndices, ref m_infectedCount);
+                AddLineSegment(start, frontA, offset, new Vector2(x, 0f), Vector2.one, ref m_infectedVerts, ref m_infectedUVs, ref m_infectedIndices, ref m_infectedCount);
             }
         }
         if (infectionLevelB > 0f)
         {
             if (isDyingB)
             {
-                AddLineSegment(start2, end, b2, Vector2.zero, new Vector2(infectionLevelB, 1f), ref m_dyingVerts, ref m_dyingUVs, ref m_dyingIndices, ref m_dyingCount);
+                AddLineSegment(frontB, end, offset, Vector2.zero, new Vector2(infectionLevelB, 1f), ref m_dyingVerts, ref m_dyingUVs, ref m_dyingIndices, ref m_dyingCount);
             }
             else
             {
-                AddLineSegment(start2, end, b2, Vector2.zero, new Vector2(infectionLevelB, 1f), ref m_infectedVerts, ref m_infectedUVs, ref m_infectedIndices, ref m_infectedCount);
+                AddLineSegment(frontB, end, offset, Vector2.zero, new Vector2(infectionLevelB, 1f), ref m_infectedVerts, ref m_infectedUVs, ref m_infectedIndices, ref m_infectedCount);
             }
         }
     }
