@@ -90,22 +90,22 @@ class CharacterDialog : MonoBehaviour
         }
 
 	    // The continue and goto buttons stay hidden while ticker text is still being revealed.
-	    bool enabled = true;
+	    bool showButtons = true;
         if(m_messageTicker != null)
         {
             if(m_messageTicker.enabled)
             {
                 if(!m_messageTicker.AllTextDisplayed())
                 {
-                    enabled = false;
+                    showButtons = false;
                 }
             }
         }
 
-        if(m_continueButton.active != enabled)
+        if(m_continueButton.active != showButtons)
         {
-            m_continueButton.SetActiveRecursively(enabled);
-            m_gotoButton.SetActiveRecursively(enabled && m_gotoCallback!=null);
+            m_continueButton.SetActiveRecursively(showButtons);
+            m_gotoButton.SetActiveRecursively(showButtons && m_gotoCallback!=null);
         }
 
     }

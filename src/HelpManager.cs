@@ -15,7 +15,7 @@ public class HelpManager : MonoBehaviour
 
     UIPanel m_panel;
     UILabel m_label;
-    UILabel m_nextButton;
+    UILabel m_nextButtonLabel;
     GameObject m_nextButtonGO; 
     GameObject m_closeButtonGO;
     LineRenderer m_lineRenderer;
@@ -46,10 +46,9 @@ public class HelpManager : MonoBehaviour
         m_nextButtonGO  = button;
 
         if (button)
-            m_nextButton  = button.GetComponentInChildren<UILabel>();
+            m_nextButtonLabel  = button.GetComponentInChildren<UILabel>();
 
-        GameObject button2 = GameObjectUtils.FindChildGameObject(transform, "NoButton");
-        m_closeButtonGO  = button2;
+        m_closeButtonGO  = GameObjectUtils.FindChildGameObject(transform, "NoButton");
 
         Transform anchorParent = transform.FindChild("LineAnchors");
         if (anchorParent)
@@ -214,7 +213,7 @@ public class HelpManager : MonoBehaviour
             m_lineRenderer.SetPosition(1, popup.transform.position);
             m_lineRenderer.enabled = true;
             // Counter is one-based, e.g. "2/3".
-            m_nextButton.text = (help+1).ToString() + "/" + m_numOnScreenPopups;
+            m_nextButtonLabel.text = (help+1).ToString() + "/" + m_numOnScreenPopups;
         }
     }
 
@@ -232,11 +231,11 @@ public class HelpManager : MonoBehaviour
         {
             if (IsOnScreen(popup))
             {
-                float field = (worldMiddle - popup.transform.position).sqrMagnitude;
+                float distSquared = (worldMiddle - popup.transform.position).sqrMagnitude;
 
-                if (field > furthestAwaySquared)
+                if (distSquared > furthestAwaySquared)
                 {
-                    furthestAwaySquared = field;
+                    furthestAwaySquared = distSquared;
                     bestPopup = popup;
                 }
             }

@@ -43,25 +43,24 @@ internal class LoadingScreen15 : MonoBehaviour
     {
         m_widgetGO = Instantiate(m_widgetPrefab) as GameObject;
         m_widgetGO.name = m_widgetPrefab.name;
-        m_widgetGO.transform.parent = base.transform;
+        m_widgetGO.transform.parent = transform;
         m_widgetGO.transform.localPosition = Vector3.zero;
         m_widgetGO.transform.localScale = Vector3.one;
         m_widgetGO.transform.localRotation = Quaternion.identity;
-        m_animation = base.gameObject.GetComponentInChildren<Animation>();
-        m_tickers = base.gameObject.GetComponentsInChildren<UILabelTicker>();
-        m_tipsTicker = GameObjectUtils.GetChildComponent<UILabelTicker>(base.transform, "MainTipText");
+        m_animation = gameObject.GetComponentInChildren<Animation>();
+        m_tickers = gameObject.GetComponentsInChildren<UILabelTicker>();
+        m_tipsTicker = GameObjectUtils.GetChildComponent<UILabelTicker>(transform, "MainTipText");
         // Tips are drawn without repeats. The pool refills only after every tip has been shown
         // once. Localised tips are used when any resolve, and the English list is the fallback.
         if (m_tipsToShow.Count == 0)
         {
             if (BuildSettings.UseLocalisedStrings() && m_tipLocalizedTextIDs != null && m_tipLocalizedTextIDs.Length > 0 && Localization.instance != null)
             {
-                string[] tipLocalizedTextIDs = m_tipLocalizedTextIDs;
-                foreach (string text in tipLocalizedTextIDs)
+                foreach (string textID in m_tipLocalizedTextIDs)
                 {
-                    if (!string.IsNullOrEmpty(text))
+                    if (!string.IsNullOrEmpty(textID))
                     {
-                        m_tipsToShow.Add(Localization.instance.Get(text));
+                        m_tipsToShow.Add(Localization.instance.Get(textID));
                     }
                 }
             }
@@ -138,10 +137,9 @@ internal class LoadingScreen15 : MonoBehaviour
         {
             return true;
         }
-        UILabelTicker[] tickers = m_tickers;
-        foreach (UILabelTicker uILabelTicker in tickers)
+        foreach (UILabelTicker ticker in m_tickers)
         {
-            if (!uILabelTicker.AllTextDisplayed())
+            if (!ticker.AllTextDisplayed())
             {
                 return false;
             }

@@ -59,7 +59,7 @@ public class MessageManager3d : MonoBehaviour
 			m_textPool[i].textGO.AddComponent <MeshFilter>();
 			m_textPool[i].textGO.AddComponent <MeshRenderer>();
 			
-			m_textPool[i].textGO.renderer.sharedMaterial = (theFontID == 0 ? m_font1Material : m_font2Material) as Material;
+			m_textPool[i].textGO.renderer.sharedMaterial = theFontID == 0 ? m_font1Material : m_font2Material;
 			
 			m_textPool[i].material = m_textPool[i].textGO.renderer.sharedMaterial;
 			// The shared material is set to white, which touches every slot using that font, not
