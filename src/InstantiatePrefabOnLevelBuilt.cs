@@ -30,10 +30,10 @@ public class InstantiatePrefabOnLevelBuilt : MonoBehaviour {
 			Destroy(gameObject);
 	}
 
-	IEnumerator WaitForInstantiateTime(GameObject obj) {
-		obj.SetActiveRecursively(false);
+	IEnumerator WaitForInstantiateTime(GameObject instance) {
+		instance.SetActiveRecursively(false);
 		yield return new WaitForSeconds(m_instantiateTime);
-		obj.SetActiveRecursively(true);
+		instance.SetActiveRecursively(true);
 		Destroy(gameObject);
 	}
 }

@@ -124,8 +124,8 @@ public class LevelSpec : MonoBehaviour
 				Vector3 pos = this.transform.position;
 				// The half-cell offset puts each gizmo cube at its cell centre, so cell (0,0) is
 				// drawn at (1, 0, 1) from this object.
-				pos.x += ((float)i + 0.5f) * BLOCK_SIZE;
-				pos.z += ((float)j + 0.5f) * BLOCK_SIZE;
+				pos.x += (i + 0.5f) * BLOCK_SIZE;
+				pos.z += (j + 0.5f) * BLOCK_SIZE;
 				
 				Gizmos.DrawWireCube(pos, block);	
 			}	

@@ -76,9 +76,9 @@ public class LocationEventMessage
     {
         // Rounds the duration up to the next multiple of 5 minutes. For example, 12.2 minutes is
         // shown as 15 and 20 stays 20.
-        float num = Mathf.Ceil(MathUtils.SecondsToMinutes(seconds) / 5f) * 5f;
-        num = MathUtils.MinutesToSeconds(num);
-        return NGUIUtils.GetNiceTimeHoursMinutes(num, "00:00");
+        float roundedTime = Mathf.Ceil(MathUtils.SecondsToMinutes(seconds) / 5f) * 5f;
+        roundedTime = MathUtils.MinutesToSeconds(roundedTime);
+        return NGUIUtils.GetNiceTimeHoursMinutes(roundedTime, "00:00");
     }
 
     private void ShowSideMission()

@@ -23,12 +23,12 @@ public class PreMissionStoryScreen : MonoBehaviour
 		if (!m_starting)
 		{
 			m_starting = true;
-			SoldierData soldier = CreateSoldier(40, "M60", "SPAS12");
-			SoldierData soldier2 = CreateSoldier(40, "M4A1", "MiniUzi");
-			Debug.Log(soldier.name + " " + soldier.GetLevel());
-			Debug.Log(soldier2.name + " " + soldier2.GetLevel());
-			CurrentMissionSetup.Instance().AddSoldier(soldier);
-			CurrentMissionSetup.Instance().AddSoldier(soldier2);
+			SoldierData firstSoldier = CreateSoldier(40, "M60", "SPAS12");
+			SoldierData secondSoldier = CreateSoldier(40, "M4A1", "MiniUzi");
+			Debug.Log(firstSoldier.name + " " + firstSoldier.GetLevel());
+			Debug.Log(secondSoldier.name + " " + secondSoldier.GetLevel());
+			CurrentMissionSetup.Instance().AddSoldier(firstSoldier);
+			CurrentMissionSetup.Instance().AddSoldier(secondSoldier);
 			// Tutorial mode at night in the city, built on the EXTERMINATE mission spec.
 			CurrentMissionSetup.Instance().Init(0, 0, eLocale.CITY, eMode.TUTORIAL, eTimeOfDay.NIGHT, MissionSpecController.Instance().GetSpecForMode(eMode.EXTERMINATE), 1f, null, null);
 			// The tutorial level has all its pickups removed.
@@ -42,8 +42,7 @@ public class PreMissionStoryScreen : MonoBehaviour
 
 	private SoldierData CreateSoldier(int level, string primary, string secondary)
 	{
-		SoldierRoster instance = SoldierRoster.Instance();
-		SoldierData soldierData = instance.CreateNewSoldier(level, -1);
+		SoldierData soldierData = SoldierRoster.Instance().CreateNewSoldier(level, -1);
 		soldierData.BuyWeapon(primary);
 		soldierData.BuyWeapon(secondary);
 		soldierData.SetWeapon(primary, primary: true);

@@ -12,7 +12,7 @@ public class ResearchTree15 : MonoBehaviour
 	{
         // Includes researchables in nested trees below this one, so counts can cover sub-trees.
         m_researchables = gameObject.GetComponentsInChildren<Researchable>();
-		m_equipment = (GameObjectUtils.FindComponentInParents(transform, typeof(Equipment)) as Equipment);
+		m_equipment = GameObjectUtils.FindComponentInParents(transform, typeof(Equipment)) as Equipment;
 	}
 	
 	public Equipment GetEquipment()

@@ -20,8 +20,8 @@ class SoldierListTools : MonoBehaviour
 	   else
 	   {
 		   // Any entry without a soldier item must have a recruit item, or this will hit null.
-		   SquadSelectRecruitItem squadSoldierC = a.GetComponent<SquadSelectRecruitItem>();
-		   aScore = 100000 + squadSoldierC.GetLevel();
+		   SquadSelectRecruitItem squadRecruitA = a.GetComponent<SquadSelectRecruitItem>();
+		   aScore = 100000 + squadRecruitA.GetLevel();
 	   }
 	   
 	   int bScore;
@@ -31,8 +31,8 @@ class SoldierListTools : MonoBehaviour
 	   }
 	   else
 	   {
-		   SquadSelectRecruitItem squadSoldierC = b.GetComponent<SquadSelectRecruitItem>();
-		   bScore = 100000 + squadSoldierC.GetLevel();
+		   SquadSelectRecruitItem squadRecruitB = b.GetComponent<SquadSelectRecruitItem>();
+		   bScore = 100000 + squadRecruitB.GetLevel();
 	   }
 	  
 	   if(aScore < bScore)

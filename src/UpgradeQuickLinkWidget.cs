@@ -43,8 +43,7 @@ class UpgradeQuickLinkWidget : MonoBehaviour
 	void RefreshUnlockables()
 	{
 		m_soldiersWithUpgrades.Clear();
-		List<SoldierData> soldiers = SoldierRoster.Instance().m_soldiers;
-		foreach( SoldierData soldier in soldiers)
+		foreach( SoldierData soldier in SoldierRoster.Instance().m_soldiers)
 		{
 			if(soldier.HasAvailableUpgrade() )
 			{
@@ -86,7 +85,7 @@ class UpgradeQuickLinkWidget : MonoBehaviour
 		RefreshUnlockables();
 	}
 	
-	void OnResearchPointsSpent(int num)
+	void OnResearchPointsSpent(int pointsSpent)
 	{
 		// Hack because multiple research updates causes a refresh to late
 		if(gameObject.active)
